@@ -1,0 +1,175 @@
+using UnityEngine;
+using System.Collections;
+
+[System.Serializable]
+public class HelpAction : MonoBehaviour
+{
+	/// <summary>
+	/// One TextAsset per help page; the page count shown is this array's length.
+	/// </summary>
+	public	TextAsset[]		itsHelpText;
+	
+	public	AudioClip		itsClickSoundClip;
+	public	float			itsClickSoundVolume;
+	public	AudioClip		itsLandingSoundClip;
+	public	float			itsLandingSoundVolume;
+	public	GUIStyle		itsHelpStyle;
+	public	GUIStyle		itsPageLtStyle;
+	public	GUIStyle		itsPageRtStyle;
+	/// <summary>
+	/// Index 0 first, 1 previous, 2 close, 3 next, 4 last; itsDisableButtonPicture uses the same
+	/// order.
+	/// </summary>
+	public	GUIStyle[]		itsNavButtonStyle	= new GUIStyle[5];
+	public	Texture2D[]		itsDisableButtonPicture	= new Texture2D[4];
+	
+	private static GameObject	itsGamePlayer;
+	private static GameObject	itsUnderGroundPlane;
+	/// <summary>
+	/// Static, so every HelpAction shares one current page.
+	/// </summary>
+	private static int	itsHelpPage;
+	
+	private Transform		itsTransform;
+	private AudioSource		itsAudio;
+	private Transform		itsPlayerTransform;
+	private GamePlayerController	itsPlayerController;
+	
+	private int				itsPhase;
+	private Vector3			itsSpeedW;
+	private float			itsSpeedR;
+	
+	private float			itsHelpPosY;
+	private string			itsHelpString;
+	private string			itsPageString;
+	private string			itsPageLengthString;
+	private Matrix4x4		itsGuiMatrix;
+
+	public HelpAction()
+	{
+	}
+	
+	public virtual void Awake()
+	{
+		itsTransform = transform;
+		itsAudio = audio;
+		itsPhase = 0;
+		itsSpeedW = Vector3.zero;
+		itsSpeedR = 0f;
+		// Built once, so the text assets must be assigned before Awake.
+		itsPageLengthString = (" / " + itsHelpText.Length.ToString());
+	}
+	
+	public virtual IEnumerator Start()
+	{
+		// Waits a second before resetting the shared page and looking up the player and ground
+		// plane.
+		yield return new WaitForSeconds(1f);
+		itsHelpPage = 0;
+		if (!itsGamePlayer)
+		{
+			itsGamePlayer = GameObject.FindWithTag("Player");
+		}
+		if (!itsUnderGroundPlane)
+		{
+			itsUnderGroundPlane = GameObject.Find("/UnderGround/plane");
+		}
+	}
+	
+	public virtual void OnGUI()
+	{
+		HelpAction self_ = this;
+		// Phase 4 is the interactive page; 3, 5 and 6 draw the same layout inside a group offset
+		// by itsHelpPosY, with every button shown disabled.
+		switch (itsPhase)
+		{
+			case 4:
+			useGUILayout = false;
+			// Rects are in an 800x600 layout space; the matrix set through ChangeGuiMatrix scales
+			// it to the screen.
+			GUI.matrix = itsGuiMatrix;
+			GUI.Label(new Rect(10, 10, 780, 540), itsHelpString, itsHelpStyle);
+			GUI.Label(new Rect((float)(860 - 750), 550, 86, 32), "page:", itsPageLtStyle);
+			GUI.Label(new Rect((float)(860 - 750), 550, 86, 32), itsPageString, itsPageRtStyle);
+			// Closing only moves to phase 5; no page change happens here.
+			if (GUI.Button(new Rect((float)(820 - 436), 550, 32, 32), string.Empty, itsNavButtonStyle[2]))
+			{
+				itsPhase = 5;
+			}
+			// Backward buttons exist only after the first page, so itsHelpPage never drops below
+			// 0.
+			if (0 < itsHelpPage)
+			{
+				if (GUI.Button(new Rect((float)(820 - 476), 550, 32, 32), string.Empty, itsNavButtonStyle[1]))
+				{
+					itsAudio.PlayOneShot(itsClickSoundClip, itsClickSoundVolume);
+					itsHelpPage--;
+					self_.SetHelpString();
+				}
+				if (GUI.Button(new Rect((float)(820 - 516), 550, 32, 32), string.Empty, itsNavButtonStyle[0]))
+				{
+					itsAudio.PlayOneShot(itsClickSoundClip, itsClickSoundVolume);
+					itsHelpPage = 0;
+					self_.SetHelpString();
+				}
+			}
+			else
+			{
+				GUI.DrawTexture(new Rect((float)(820 - 476), 550, 32, 32), itsDisableButtonPicture[1]);
+				GUI.DrawTexture(new Rect((float)(820 - 516), 550, 32, 32), itsDisableButtonPicture[0]);
+			}
+			// Forward buttons stop at the last page, keeping the index inside itsHelpText.
+			if (itsHelpPage < (itsHelpText.Length - 1))
+			{
+				if (GUI.Button(new Rect((float)(820 - 396), 550, 32, 32), string.Empty, itsNavButtonStyle[3]))
+				{
+					itsAudio.PlayOneShot(itsClickSoundClip, itsClickSoundVolume);
+					itsHelpPage++;
+					self_.SetHelpString();
+				}
+				if (GUI.Button(new Rect((float)(820 - 356), 550, 32, 32), string.Empty, itsNavButtonStyle[4]))
+				{
+					itsAudio.PlayOneShot(itsClickSoundClip, itsClickSoundVolume);
+					itsHelpPage = itsHelpText.Length - 1;
+					self_.SetHelpString();
+				}
+			}
+			else
+			{
+				GUI.DrawTexture(new Rect((float)(820 - 396), 550, 32, 32), itsDisableButtonPicture[3]);
+				GUI.DrawTexture(new Rect((float)(820 - 356), 550, 32, 32), itsDisableButtonPicture[4]);
+			}
+			break;
+			case 3:
+			case 5:
+			case 6:
+			useGUILayout = false;
+			GUI.matrix = itsGuiMatrix;
+			GUI.BeginGroup(new Rect(0, itsHelpPosY, 800, 600), string.Empty);
+			GUI.Label(new Rect(10, 10, 780, 540), itsHelpString, itsHelpStyle);
+			GUI.Label(new Rect((float)(860 - 750), 550, 86, 32), "page:", itsPageLtStyle);
+			GUI.Label(new Rect((float)(860 - 750), 550, 86, 32), itsPageString, itsPageRtStyle);
+			GUI.DrawTexture(new Rect((float)(820 - 436), 550, 32, 32), itsDisableButtonPicture[2]);
+			GUI.DrawTexture(new Rect((float)(820 - 476), 550, 32, 32), itsDisableButtonPicture[1]);
+			GUI.DrawTexture(new Rect((float)(820 - 516), 550, 32, 32), itsDisableButtonPicture[0]);
+			GUI.DrawTexture(new Rect((float)(820 - 396), 550, 32, 32), itsDisableButtonPicture[3]);
+			GUI.DrawTexture(new Rect((float)(820 - 356), 550, 32, 32), itsDisableButtonPicture[4]);
+			GUI.EndGroup();
+			break;
+		}
+	}
+	
+	/// <summary>
+	/// Must run after every page change; for page index 2 of 5 the label reads "3 / 5".
+	/// </summary>
+	private void SetHelpString()
+	{
+		itsHelpString = itsHelpText[itsHelpPage].text;
+		itsPageString = ((itsHelpPage + 1).ToString() + itsPageLengthString);
+	}
+	
+	public virtual void ChangeGuiMatrix(Matrix4x4 theGuiMatrix)
+	{
+		itsGuiMatrix = theGuiMatrix;
+	}
+}
