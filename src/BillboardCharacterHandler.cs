@@ -117,6 +117,63 @@ public class BillboardCharacterHandler : UnityEngine.MonoBehaviour
 	{
 	}
 
+	public virtual void Awake()
+	{
+		{
+			UnityEngine.MeshCollider collide = null;
+			float half = 0;
+			float u = 0;
+			float v = 0;
+			int index = 0;
+			itsTransform = transform;
+			itsAudioSource = audio;
+			// The billboard is a child quad in its own x-y plane, facing along z, itsBillboardSize
+			// wide and high, scaled by itsBillboardScale and raised by itsOffsetY.
+			itsBillboard = new UnityEngine.GameObject("Billboard");
+			itsBillboardTransform = itsBillboard.transform;
+			itsBillboardTransform.parent = itsTransform;
+			itsBillboardTransform.localPosition = UnityEngine.Vector3.up * itsOffsetY;
+			itsBillboardTransform.localRotation = UnityEngine.Quaternion.identity;
+			itsBillboardTransform.localScale = UnityEngine.Vector3.one * itsBillboardScale;
+			half = itsBillboardSize / 2;
+			itsSquareMesh = ((UnityEngine.MeshFilter)itsBillboard.AddComponent(typeof(UnityEngine.MeshFilter))).mesh;
+			itsSquareMesh.vertices = new UnityEngine.Vector3[]
+			{
+				new UnityEngine.Vector3(-half, -half, 0),
+				new UnityEngine.Vector3(half, -half, 0),
+				new UnityEngine.Vector3(-half, half, 0),
+				new UnityEngine.Vector3(half, half, 0)
+			};
+			itsSquareMesh.triangles = new int[] { 0, 2, 1, 2, 3, 1 };
+			// The sheet holds 4 directions across and 2 step phases down; set phase * 4 + direction
+			// cuts one cell of it.
+			for (index = 0; index < 8; index++)
+			{
+				u = (index % 4) * 0.25f;
+				v = 0.5f - (index / 4) * 0.5f;
+				itsUVsSet[index] = new UnityEngine.Vector2[]
+				{
+					new UnityEngine.Vector2(u, v),
+					new UnityEngine.Vector2(u + 0.25f, v),
+					new UnityEngine.Vector2(u, v + 0.5f),
+					new UnityEngine.Vector2(u + 0.25f, v + 0.5f)
+				};
+			}
+			itsSquareMesh.uv = itsUVsSet[0];
+			itsSquareMesh.RecalculateBounds();
+			itsSquareMesh.RecalculateNormals();
+			itsBillboardRenderer = (UnityEngine.Renderer)itsBillboard.AddComponent(typeof(UnityEngine.MeshRenderer));
+			itsBillboardRenderer.material = itsMaterial;
+			// Hidden until Update finds it in sight.
+			itsBillboardRenderer.enabled = false;
+			collide = (UnityEngine.MeshCollider)itsBillboard.AddComponent(typeof(UnityEngine.MeshCollider));
+			collide.sharedMesh = itsSquareMesh;
+			// Each character steps at its own pace, itsPhaseInterval spread by up to itsPhaseSpread
+			// either way.
+			itsActualInterval = itsPhaseInterval * UnityEngine.Random.Range(1 - itsPhaseSpread, 1 + itsPhaseSpread);
+		}
+	}
+
 	public virtual void Start()
 	{
 		{
@@ -276,6 +333,25 @@ public class BillboardCharacterHandler : UnityEngine.MonoBehaviour
 				position.y = refHight + 0.001f;
 				itsKnockDown.transform.position = position;
 			}
+		}
+	}
+
+	/// <summary>
+	/// Lays the billboard flat as a root object of its own named "KnockDown", on its back for 1 and
+	/// on its face for -1, stops the steps and gives the object to the caller.
+	/// </summary>
+	public virtual UnityEngine.GameObject KnockDown(int theDirection)
+	{
+		{
+			isKnockDown = true;
+			itsKnockDown = itsBillboard;
+			itsKnockDown.name = "KnockDown";
+			itsBillboardTransform.parent = null;
+			itsBillboardTransform.eulerAngles = new UnityEngine.Vector3(-90 * theDirection, itsTransform.eulerAngles.y, 0);
+			itsSquareMesh.uv = itsUVsSet[0];
+			itsBillboardRenderer.enabled = true;
+			CheckGround(0);
+			return itsKnockDown;
 		}
 	}
 
