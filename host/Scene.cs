@@ -383,10 +383,10 @@ public static class Scene
 		GameObject eye = Make("Main Camera", new Vector3(0, 0.5f, 0), player);
 		eye.tag = "MainCamera";
 		Add<Camera>(eye);
-		GameObject launcher = Make("Launcher", new Vector3(0.3f, -0.3f, 0.6f), eye);
+		GameObject launcher = Make("Launcher", new Vector3(0.2f, -0.18f, 0.6f), eye);
 		launcher.transform.localRotation = Quaternion.Euler(210, 0, 0);
 		Look(launcher, "Launcher", "LauncherGauge");
-		Box(launcher, new Vector3(0.15f, 0.15f, 0.15f));
+		Box(launcher, new Vector3(0.12f, 0.12f, 0.12f));
 		LauncherAction launcherAction = Add<LauncherAction>(launcher);
 		launcherAction.itsGrenade = grenade;
 		launcherAction.itsMaxSpeed = 20;

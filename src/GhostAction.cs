@@ -42,7 +42,7 @@ public class GhostAction : MonoBehaviour {
 					if (0.5f >= Vector3.Distance(itsCameraTransform.position, itsCameraPosition)) {
 						// Tests whether the ghost lies within 10 degrees of the camera's forward
 						// axis.
-						if (10 > Vector3.Angle(itsCameraTransform.TransformPoint(itsTransform.position), Vector3.forward)) {
+						if (10 > Vector3.Angle(itsCameraTransform.InverseTransformPoint(itsTransform.position), Vector3.forward)) {
 							// The gaze must hold for 5 seconds before the ghost starts to rise.
 							itsAppearTime = Time.time + 5f;
 							itsPhase = 2;
@@ -73,7 +73,7 @@ public class GhostAction : MonoBehaviour {
 					if (0.5f >= Vector3.Distance(itsCameraTransform.position, itsCameraPosition)) {
 						// Looking away before the 5 seconds are up sends the ghost back to phase 1
 						// and resets the timer.
-						if (10 < Vector3.Angle(itsCameraTransform.TransformPoint(itsTransform.position), Vector3.forward)) {
+						if (10 < Vector3.Angle(itsCameraTransform.InverseTransformPoint(itsTransform.position), Vector3.forward)) {
 							itsAppearTime = float.PositiveInfinity;
 							itsPhase = 1;
 						}

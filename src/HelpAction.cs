@@ -74,6 +74,68 @@ public class HelpAction : MonoBehaviour
 		{
 			itsUnderGroundPlane = GameObject.Find("/UnderGround/plane");
 		}
+		// Takes over the player's view, then sinks below ground while turning to look down.
+		itsPlayerTransform = Camera.main.transform;
+		itsPlayerController = (GamePlayerController)itsGamePlayer.GetComponent(typeof(GamePlayerController));
+		itsGuiMatrix = ScreenManager.GetGuiMatrix(Vector2.zero, 1, 0);
+		itsTransform.position = itsPlayerTransform.position;
+		itsTransform.rotation = itsPlayerTransform.rotation;
+		itsSpeedW = Vector3.up * -3f;
+		itsSpeedR = 90f;
+		itsPhase = 1;
+	}
+	
+	/// <summary>
+	/// Phase 1 sinks below ground, 2 shows the plane and the first page, 3 slides the page in, 4 is
+	/// the page itself, 5 slides it out after close, 6 rises back to the player's view.
+	/// </summary>
+	public virtual void Update()
+	{
+		switch (itsPhase)
+		{
+			case 1:
+			case 6:
+			itsTransform.Translate(itsSpeedW * Time.deltaTime, Space.World);
+			itsTransform.Rotate(Vector3.right * itsSpeedR * Time.deltaTime);
+			if (itsPhase == 1 && itsTransform.position.y < -1f)
+			{
+				itsPhase = 2;
+			}
+			else if (itsPhase == 6 && itsPlayerTransform.position.y <= itsTransform.position.y)
+			{
+				// Back in the player's view: the player wakes and this camera goes.
+				itsTransform.position = itsPlayerTransform.position;
+				itsTransform.rotation = itsPlayerTransform.rotation;
+				itsAudio.PlayOneShot(itsLandingSoundClip, itsLandingSoundVolume);
+				itsPlayerController.SetSleepLevel(0);
+				Destroy(gameObject);
+			}
+			break;
+			case 2:
+			itsUnderGroundPlane.renderer.enabled = true;
+			itsHelpPosY = 600f;
+			SetHelpString();
+			itsPhase = 3;
+			break;
+			case 3:
+			// The page slides up from below the screen in 0.4 s.
+			itsHelpPosY = Mathf.Max(itsHelpPosY - 1500f * Time.deltaTime, 0f);
+			if (itsHelpPosY <= 0f)
+			{
+				itsPhase = 4;
+			}
+			break;
+			case 5:
+			itsHelpPosY = Mathf.Min(itsHelpPosY + 1500f * Time.deltaTime, 600f);
+			if (600f <= itsHelpPosY)
+			{
+				itsUnderGroundPlane.renderer.enabled = false;
+				itsSpeedW = -itsSpeedW;
+				itsSpeedR = -itsSpeedR;
+				itsPhase = 6;
+			}
+			break;
+		}
 	}
 	
 	public virtual void OnGUI()
