@@ -385,8 +385,8 @@ public static class Scene
 		Add<Camera>(eye);
 		GameObject launcher = Make("Launcher", new Vector3(0.2f, -0.18f, 0.6f), eye);
 		launcher.transform.localRotation = Quaternion.Euler(210, 0, 0);
-		Look(launcher, "Launcher", "LauncherGauge");
-		Box(launcher, new Vector3(0.12f, 0.12f, 0.12f));
+		Look(launcher, "Launcher", "LauncherGauge").enabled = false;
+		Box(launcher, new Vector3(0.12f, 0.12f, 0.12f)).enabled = false;
 		LauncherAction launcherAction = Add<LauncherAction>(launcher);
 		launcherAction.itsGrenade = grenade;
 		launcherAction.itsMaxSpeed = 20;

@@ -161,8 +161,20 @@ namespace UnityEngine
 		}
 		public void AddTorque(Vector3 torque, ForceMode mode)
 		{
-			angularVelocity += Change(torque, mode);
+			angularVelocity += mode == ForceMode.Force || mode == ForceMode.Impulse ? Change(torque, mode) * (mass / Inertia()) : Change(torque, mode);
 			isSleeping = false;
+		}
+
+		// A plain moment of inertia from the size of the body's collider: mass times 2/9 of its
+		// squared half size, as a solid box has about each axis on average.
+		float Inertia()
+		{
+			Collider own = Physics.SolidOf(gameObject);
+			if (own == null) return mass;
+			Vector3 center, extents;
+			bool isTurning;
+			own.Shape(out center, out extents, out isTurning);
+			return Math.Max(mass * Vector3.Scale(extents, transform.lossyScale).sqrMagnitude * 2 / 9, 1e-3f);
 		}
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
 		{
@@ -255,8 +267,9 @@ namespace UnityEngine
 			return near <= far && near > 0;
 		}
 
-		// Pushes the collider's object out of every solid collider outside its own hierarchy,
-		// along the axis of least overlap; gives the normals it was pushed along.
+		// Pushes the collider's object out of every solid collider outside its own hierarchy but
+		// those of bodies in flight, along the axis of least overlap; gives the normals it was
+		// pushed along.
 		internal static List<Vector3> PushOut(Collider own)
 		{
 			List<Vector3> normals = new List<Vector3>();
@@ -265,6 +278,8 @@ namespace UnityEngine
 			foreach (Collider other in Colliders())
 			{
 				if (other == own || !other.isSolid || other.transform.root == root) continue;
+				Rigidbody body = other.gameObject.rigidbody;
+				if (body != null && !body.isKinematic && !body.isSleeping) continue;
 				own.Bounds(out min, out max);
 				other.Bounds(out omin, out omax);
 				if (!Overlaps(min, max, omin, omax, 1e-4f)) continue;
@@ -298,14 +313,20 @@ namespace UnityEngine
 				float turn = body.angularVelocity.magnitude * dt * Mathf.Rad2Deg;
 				if (turn > 0) body.transform.rotation = Quaternion.AngleAxis(turn, body.angularVelocity) * body.transform.rotation;
 				if (own == null) continue;
+				bool isResting = false;
 				foreach (Vector3 normal in PushOut(own))
 				{
 					float into = Vector3.Dot(body.velocity, normal);
 					if (into < 0) body.velocity -= normal * into;
+					// A ball rolls on; anything else slides to a stop.
 					Vector3 along = normal * Vector3.Dot(body.velocity, normal);
-					body.velocity = along + (body.velocity - along) * 0.9f;
+					body.velocity = along + (body.velocity - along) * (own is SphereCollider ? 0.998f : 0.9f);
 					body.angularVelocity *= 0.9f;
+					if (normal.y > 0.5f) isResting = true;
 				}
+				// Gravity tips a body that rests on something towards its face nearest to world up.
+				Vector3 upmost = Upmost(body.transform);
+				if (isResting && !(own is SphereCollider)) body.angularVelocity += Vector3.Cross(upmost, Vector3.up).normalized * (Vector3.Angle(upmost, Vector3.up) * Mathf.Deg2Rad * 30 * dt);
 				Contacts(body, own, colliders);
 				if (body.velocity.sqrMagnitude < 0.01f && body.angularVelocity.sqrMagnitude < 0.04f) body.theSlowFrames++;
 				else body.theSlowFrames = 0;
@@ -338,11 +359,16 @@ namespace UnityEngine
 		{
 			body.isSleeping = true;
 			body.velocity = body.angularVelocity = Vector3.zero;
-			Transform t = body.transform;
+			body.transform.rotation = Quaternion.FromToRotation(Upmost(body.transform), Vector3.up) * body.transform.rotation;
+		}
+
+		// The body's own axis, either way, that points nearest to world up.
+		static Vector3 Upmost(Transform t)
+		{
 			Vector3[] axes = { t.rotation * Vector3.right, t.rotation * Vector3.up, t.rotation * Vector3.forward };
 			Vector3 best = axes[0];
 			foreach (Vector3 axis in axes) if (Math.Abs(axis.y) > Math.Abs(best.y)) best = axis;
-			t.rotation = Quaternion.FromToRotation(best.y < 0 ? -best : best, Vector3.up) * t.rotation;
+			return best.y < 0 ? -best : best;
 		}
 
 		static void Triggers(List<Collider> colliders)

@@ -1,0 +1,207 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// One test a job of the game, played through the scene as the host builds it.
+public class JobTests
+{
+	// The route of a cleared round: around the ball, up the east side, the boss from the north,
+	// then the monolith's north face.
+	const string Clear = "wait 3\nclick 364 14\naxis Horizontal 1\nwait 0.1\naxis Horizontal 0\naxis Vertical 1\nwait 12\naxis Vertical 0\naxis Horizontal -1\nwait 0.1\naxis Horizontal 0\naxis Vertical 1\nwait 2\naxis Vertical 0\naxis Horizontal -1\nwait 1\naxis Horizontal 0\naxis Vertical 1\nwait 1.7\naxis Vertical 0\naxis Horizontal -1\nwait 1\naxis Horizontal 0\nmouse 573 456\ndown\nwait 0.4\nup\nwait 2\naxis Horizontal 1\nwait 0.11\naxis Horizontal 0\naxis Vertical 1\nwait 1.2\naxis Vertical 0";
+
+	static Vector3 At(string name) { return Game.Find(name).transform.position; }
+
+	[Fact]
+	public void StartupClearsTheLastRecordWakesThePlayerAndOpensTheTools()
+	{
+		Game.Start("GameRecord8\tint 50", "LastGameIndex\tint 3");
+		Game.Play("wait 1");
+		Assert.Equal(1, Game.player.RefSleepLevel());
+		Assert.True(At("StartupScreen").y > 1.73f);
+		Game.Play("wait 2");
+		Assert.Equal(0, PlayerPrefs.GetInt("GameRecord8", -1));
+		Assert.Equal(8, PlayerPrefs.GetInt("LastGameIndex"));
+		Assert.Null(Game.Find("StartupScreen"));
+		Assert.NotNull(Game.Find("GameController(Clone)"));
+		Assert.Equal(0, Game.player.RefSleepLevel());
+		Assert.Contains("picture Volume3", Game.screen);
+	}
+
+	[Fact]
+	public void TheStartSensorSendsThePointerAwayAndStartsTheRound()
+	{
+		Game.Start();
+		Game.Play("wait 3");
+		Assert.Contains("button 終了 (30, 550, 70, 30)\nbutton 説明 (700, 550, 70, 30)", Game.screen);
+		Assert.Equal(1, Game.Find("GoalPointer(Clone)").renderer.material.color.a);
+		Game.Play("axis Vertical 1\nwait 1\naxis Vertical 0");
+		Assert.Null(Game.Find("StartSensorPrefab(Clone)"));
+		Assert.DoesNotContain("終了", Game.screen);
+		Assert.True(Game.score.RefGameBusy());
+		Assert.True(Game.Find("GoalPointer(Clone)").renderer.material.color.a < 1);
+		Game.Play("wait 2.5");
+		Assert.Null(Game.Find("GoalPointer(Clone)"));
+	}
+
+	[Fact]
+	public void HelpShowsItsPagesBelowGroundAndGivesThePlayerBack()
+	{
+		Game.Start();
+		Game.Play("wait 3\nclick 735 565\nwait 3");
+		Assert.Equal(1, Game.player.RefSleepLevel());
+		Assert.True(At("HelpCamera(Clone)").y < -0.29f);
+		Assert.True(Game.Find("/UnderGround/plane").renderer.enabled);
+		Assert.Contains("label 【操作】", Game.screen);
+		Assert.Contains("label 1 / 3", Game.screen);
+		Assert.Contains("picture FirstDisabled", Game.screen);
+		Assert.Contains("sound Click", Game.Play("click 480 566"));
+		Assert.Contains("label 3 / 3", Game.screen);
+		Assert.Contains("picture LastDisabled", Game.screen);
+		Game.Play("click 360 566");
+		Assert.Contains("label 2 / 3", Game.screen);
+		Game.Play("click 320 566");
+		Assert.Contains("label 1 / 3", Game.screen);
+		Game.Play("click 440 566");
+		Assert.Contains("label 2 / 3", Game.screen);
+		Assert.Contains("sound Landing", Game.Play("click 400 566\nwait 3"));
+		Assert.Null(Game.Find("HelpCamera(Clone)"));
+		Assert.False(Game.Find("/UnderGround/plane").renderer.enabled);
+		Assert.Equal(0, Game.player.RefSleepLevel());
+		Assert.Contains("button 説明", Game.screen);
+	}
+
+	[Fact]
+	public void QuitLowersTheQuitScreenHidesTheToolsAndQuits()
+	{
+		Game.Start();
+		string output = Game.Play("wait 3\nclick 65 565\nwait 3");
+		Assert.EndsWith("sound QuitScreen\nquit\n", output.Replace("\r", ""));
+		Assert.True(Engine.isQuit);
+		Assert.Equal(1, Game.player.RefSleepLevel());
+		Assert.DoesNotContain("Volume", Game.screen);
+	}
+
+	[Fact]
+	public void ARoundIsClearedAtTheRisenMonolithAndTheNextBegins()
+	{
+		Game.Start();
+		string output = Game.Play(Clear + "\nwait 3\nscreen\nwait 6\nscreen\nwait 5");
+		Assert.Contains("sound Monolith\nsound Warp", output);
+		Assert.Contains("label ゴール到達", output);
+		Assert.Contains("label 再開します", output);
+		Assert.True(PlayerPrefs.GetInt("GameRecord1") > 100);
+		Assert.Null(Game.Find("KnockDown"));
+		Assert.Equal(0, Game.player.RefSleepLevel());
+		Assert.Contains("button 説明", Game.screen);
+		Assert.Contains("label " + PlayerPrefs.GetInt("GameRecord1"), Game.screen);
+	}
+
+	[Fact]
+	public void TheLimitFollowsTheMultiplierAndAnAbortedGameIsNotRanked()
+	{
+		Game.Start();
+		Game.Play("wait 3\nclick 364 14\nclick 364 14");
+		Assert.Contains("label 120.0", Game.screen);
+		Game.Play("click 364 24");
+		Assert.Contains("label 60.0", Game.screen);
+		Game.Play("axis Vertical 1\nwait 1\naxis Vertical 0\nwait 6");
+		Assert.Contains("label 残り時間：", Game.screen);
+		Assert.DoesNotContain("[Abort]", Game.screen);
+		Game.Play("mouse 10 10\nwait 0.1");
+		Assert.Contains("button [Abort] (28, 4, 32, 16)", Game.screen);
+		Game.Play("click 44 12");
+		Assert.False(Game.score.RefGameBusy());
+		Assert.Equal(7, PlayerPrefs.GetInt("LastGameIndex"));
+		Assert.Equal(0, PlayerPrefs.GetInt("GameRecord1"));
+	}
+
+	[Fact]
+	public void ThePlayerDrivesTurnsIsThrownByBlastsAndLeavesTheGameOutside()
+	{
+		Game.Start();
+		Game.Play(Game.Begin + "\naxis Horizontal 1\nwait 0.5\naxis Horizontal 0");
+		Assert.Equal(45, Game.player.transform.eulerAngles.y, 0);
+		Assert.Contains("picture Compass (355, 411, 91, 91)", Game.screen);
+		Vector3 before = Game.player.transform.position;
+		Game.Play("axis Vertical 1\nhold Void\nwait 0.5\nrelease Void\naxis Vertical 0");
+		Assert.Equal(before, Game.player.transform.position);
+		int score = Game.score.RefScore();
+		Game.Blast(before + new Vector3(0, -1, -1));
+		Assert.Contains("sound Shock", Game.Play("wait 0.3"));
+		Assert.True(Game.score.RefScore() < score);
+		Assert.True(Game.Find("DamageDisplay").renderer.enabled);
+		Game.Play("wait 0.5");
+		Assert.Contains("picture PlayerNumb", Game.Play("wait 0.02\nscreen\nwait 0.1\nscreen"));
+		Game.Play("wait 4\naxis Horizontal 1\nwait 1.5\naxis Horizontal 0\naxis Vertical 1\nwait 4");
+		Assert.True(Game.player.transform.position.magnitude > 120.5f);
+		Assert.False(Game.score.RefGameBusy());
+	}
+
+	[Fact]
+	public void TheLauncherChargesThrowsSwitchesHandsAndDropsOnDamage()
+	{
+		Game.Start();
+		Game.Play("wait 1");
+		Assert.False(Game.Find("Launcher").renderer.enabled);
+		Game.Play("wait 2\nmouse 573 456\ndown\nwait 0.5");
+		GameObject grenade = Game.Find("Grenade(Clone)");
+		Assert.Equal("Launcher", grenade.transform.parent.name);
+		Assert.True(Game.Find("Launcher").renderer.materials[1].mainTextureOffset.y < 0.5f);
+		Game.Play("up\nwait 0.3");
+		Assert.Null(grenade.transform.parent);
+		Assert.True(grenade.transform.position.y > 2);
+		Game.Play("wait 1.5");
+		Assert.Null(Game.Find("Grenade(Clone)"));
+		Assert.InRange(At("Explosion(Clone)").z, -92, -85);
+		Game.Play("press SwitchHand");
+		Assert.Equal(-0.2f, Game.Find("Launcher").transform.localPosition.x, 3);
+		Game.Play("mouse 227 456\ndown\nwait 0.2");
+		Game.player.OnEnemyHit(1);
+		Assert.Null(Game.Find("Grenade(Clone)").transform.parent);
+		Game.Play("up");
+	}
+
+	[Fact]
+	public void BlastsReachBoxesAndTheDiceWhichScore()
+	{
+		Game.Start();
+		Game.Play(Game.Begin);
+		int score = Game.score.RefScore();
+		Vector3 box = Game.Find("Box(Clone)").transform.position;
+		Game.Blast(new Vector3(88.5f, 0.2f, 0));
+		Game.Play("wait 0.02");
+		Assert.NotNull(Game.Find("Explosion(Clone)"));
+		Game.Play("wait 5");
+		Assert.Null(Game.Find("Explosion(Clone)"));
+		Assert.True(Vector3.Distance(box, Game.Find("Box(Clone)").transform.position) > 1 || Game.Find("Box(Clone)").transform.position.x > 91);
+		Assert.True(Game.score.RefScore() > score);
+		Game.Blast(new Vector3(0.8f, 0.1f, 89.2f));
+		Game.Play("wait 4");
+		Assert.NotEqual(Quaternion.identity, Game.score.transform.rotation);
+		Assert.True(Game.score.RefScore() > score + 10);
+	}
+
+	[Fact]
+	public void DangerBarrelsFencesBoardsAndTheBallAnswerBlasts()
+	{
+		Game.Start();
+		Game.Play(Game.Begin);
+		Game.Blast(new Vector3(-88.5f, 0.2f, 0.5f));
+		Game.Play("wait 1");
+		Assert.NotNull(Game.Find("DangerExplosion(Clone)"));
+		Assert.Null(Game.Find("Danger(Clone)"));
+		Assert.False(Game.Find("Fence(Clone)").rigidbody.isKinematic);
+		Game.Play("wait 0.3");
+		Assert.True(UnityEngine.Object.FindObjectsOfType(typeof(GrenadeAction)).Length > 1);
+		Game.Blast(new Vector3(0, 0.7f, -78.2f));
+		Game.Play("wait 6");
+		Assert.NotNull(Game.Find("BallJump(Clone)"));
+		Game.Play("wait 2");
+		Assert.Null(Game.Find("Ball(Clone)"));
+		Game.Blast(new Vector3(0, 0.2f, 59.5f));
+		int score = Game.score.RefScore();
+		Game.Play("wait 8");
+		Assert.True(Mathf.Abs(Game.Find("Board(Clone)").transform.forward.y) > 0.866f);
+		Assert.True(Game.score.RefScore() > score);
+	}
+}
