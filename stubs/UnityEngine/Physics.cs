@@ -157,13 +157,15 @@ namespace UnityEngine
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			velocity += Change(force, mode);
-			isSleeping = false;
+			WakeUp();
 		}
 		public void AddTorque(Vector3 torque, ForceMode mode)
 		{
 			angularVelocity += mode == ForceMode.Force || mode == ForceMode.Impulse ? Change(torque, mode) * (mass / Inertia()) : Change(torque, mode);
-			isSleeping = false;
+			WakeUp();
 		}
+
+		void WakeUp() { isSleeping = false; theSlowFrames = 0; }
 
 		// A plain moment of inertia from the size of the body's collider: mass times 2/9 of its
 		// squared half size, as a solid box has about each axis on average.
