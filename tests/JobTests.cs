@@ -302,7 +302,7 @@ public class JobTests
 		Game.Blast(new Vector3(12, 0.2f, -86.8f));
 		Game.Play("wait 0.5");
 		Assert.Contains("label Program\\nバージョン 1.0", Game.screen);
-		Light light = Game.Find("MonumentLight").light;
+		Light light = Game.Find("MonumentLight").GetComponent<Light>();
 		Game.Play("wait 2");
 		Assert.InRange(light.intensity, 0.1f, 1.4f);
 		Game.Play("wait 1.5");

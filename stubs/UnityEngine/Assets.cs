@@ -34,7 +34,7 @@ namespace UnityEngine
 		public int[] triangles = new int[0];
 		public Vector2[] uv = new Vector2[0];
 		public Vector4[] tangents = new Vector4[0];
-		public Vector3[] normals = new Vector3[0];
+		internal Vector3[] normals = new Vector3[0];
 
 		public Vector3[] vertices { get { return (Vector3[])theVertices.Clone(); } set { theVertices = (Vector3[])value.Clone(); } }
 
@@ -65,7 +65,7 @@ namespace UnityEngine
 
 	public class MeshFilter : Component
 	{
-		public Mesh sharedMesh;
+		internal Mesh sharedMesh;
 		[NonSerialized] bool isOwnMesh;
 		// As in Unity, the first read gives this filter its own copy of the shared mesh.
 		public Mesh mesh
@@ -130,12 +130,10 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1;
-		public bool isPlaying { get; private set; }
 
-		public void Play() { isPlaying = true; Print(clip); }
-		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip) { Print(clip); }
+		public void Play() { Print(clip); }
+		// Nothing plays on here, so there is nothing to stop.
+		public void Stop() { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { Print(clip); }
 		static void Print(AudioClip clip) { if (clip != null) Console.WriteLine("sound " + clip.name); }
 	}
@@ -153,7 +151,8 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000;
+		public float fieldOfView = 60, farClipPlane = 1000;
+		const float nearClipPlane = 0.3f;
 		public float aspect { get { return Screen.width / (float)Screen.height; } }
 
 		// The enabled camera tagged MainCamera.

@@ -82,14 +82,12 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!Engine.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Console.Error.WriteLine("error: SendMessage " + methodName + " has no receiver on " + name);
 		}
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
 		{
@@ -152,7 +150,7 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public Collider collider { get { return gameObject.collider; } }
 		public Renderer renderer { get { return gameObject.renderer; } }
-		public Light light { get { return gameObject.light; } }
+		public Light light { get { return GetComponent<Light>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 	}
@@ -211,7 +209,7 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return theLocalPosition; } set { theLocalPosition = value; Moved(); } }
 		public Quaternion localRotation { get { return theLocalRotation; } set { theLocalRotation = value.Normalised(); Moved(); } }
 		public Vector3 localScale { get { return theLocalScale; } set { theLocalScale = value; Moved(); } }
-		public Vector3 lossyScale { get { return theParent == null ? theLocalScale : Vector3.Scale(theParent.lossyScale, theLocalScale); } }
+		internal Vector3 lossyScale { get { return theParent == null ? theLocalScale : Vector3.Scale(theParent.lossyScale, theLocalScale); } }
 
 		public Vector3 position
 		{

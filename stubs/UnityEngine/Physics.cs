@@ -8,7 +8,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Impulse, VelocityChange, Acceleration }
+	public enum ForceMode { Impulse, VelocityChange }
 
 	public class PhysicMaterial : Object
 	{
@@ -27,7 +27,6 @@ namespace UnityEngine
 	{
 		public Collider collider;
 		public Transform transform { get { return collider.transform; } }
-		public GameObject gameObject { get { return collider.gameObject; } }
 	}
 
 	public class Collider : Component
@@ -97,9 +96,8 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f;
-		internal override void Shape(out Vector3 c, out Vector3 e, out bool isTurning) { c = center; e = Vector3.one * radius; isTurning = false; }
+		internal override void Shape(out Vector3 c, out Vector3 e, out bool isTurning) { c = Vector3.zero; e = Vector3.one * radius; isTurning = false; }
 	}
 
 	public class MeshCollider : Collider
@@ -117,13 +115,12 @@ namespace UnityEngine
 	// An upright capsule: it keeps its box whichever way it faces.
 	public class CharacterController : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f, height = 2;
 		public bool isGrounded { get; private set; }
 		public Vector3 velocity { get; private set; }
 		[NonSerialized] float theFallSpeed;
 
-		internal override void Shape(out Vector3 c, out Vector3 e, out bool isTurning) { c = center; e = new Vector3(radius, Math.Max(height / 2, radius), radius); isTurning = false; }
+		internal override void Shape(out Vector3 c, out Vector3 e, out bool isTurning) { c = Vector3.zero; e = new Vector3(radius, Math.Max(height / 2, radius), radius); isTurning = false; }
 
 		public void Move(Vector3 motion)
 		{
@@ -145,8 +142,9 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity;
-		public float mass = 1, drag, angularDrag = 0.05f, maxAngularVelocity = 7;
+		public Vector3 velocity;
+		internal Vector3 angularVelocity;
+		public float mass = 1, angularDrag = 0.05f, maxAngularVelocity = 7;
 		public bool useGravity = true, isKinematic;
 		[NonSerialized] internal bool isSleeping;
 		[NonSerialized] internal int theSlowFrames;
@@ -156,12 +154,12 @@ namespace UnityEngine
 
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
-			velocity += Change(force, mode);
+			velocity += mode == ForceMode.Impulse ? force / mass : force;
 			WakeUp();
 		}
 		public void AddTorque(Vector3 torque, ForceMode mode)
 		{
-			angularVelocity += mode == ForceMode.Force || mode == ForceMode.Impulse ? Change(torque, mode) * (mass / Inertia()) : Change(torque, mode);
+			angularVelocity += mode == ForceMode.Impulse ? torque / Inertia() : torque;
 			WakeUp();
 		}
 
@@ -182,17 +180,6 @@ namespace UnityEngine
 		{
 			AddForce(force, mode);
 			AddTorque(Vector3.Cross(position - transform.position, force), mode);
-		}
-
-		Vector3 Change(Vector3 v, ForceMode mode)
-		{
-			switch (mode)
-			{
-				case ForceMode.Force: return v * (Time.deltaTime / mass);
-				case ForceMode.Impulse: return v / mass;
-				case ForceMode.Acceleration: return v * Time.deltaTime;
-				default: return v;
-			}
 		}
 
 		// Moves the body's box along the direction and reports the first collider it would meet.
@@ -308,7 +295,6 @@ namespace UnityEngine
 				Collider own = SolidOf(body.gameObject);
 				float dt = Time.deltaTime;
 				if (body.useGravity) body.velocity += new Vector3(0, -9.81f, 0) * dt;
-				body.velocity *= Math.Max(0, 1 - body.drag * dt);
 				body.angularVelocity *= Math.Max(0, 1 - body.angularDrag * dt);
 				if (body.angularVelocity.magnitude > body.maxAngularVelocity) body.angularVelocity = body.angularVelocity.normalized * body.maxAngularVelocity;
 				body.transform.position += body.velocity * dt;
