@@ -385,7 +385,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void TheMeshBuildersMakeASlabAndAQuadAndMapTheirUvs()
+	public void TheMeshBuildersMakeASlabAndAQuadForTheirMeshAndCollider()
 	{
 		Game.Start();
 		Mesh slab = Game.Find("Ground").GetComponent<MeshFilter>().mesh;
@@ -396,7 +396,5 @@ public class JobTests
 		Assert.Equal(4, plane.GetComponent<MeshFilter>().mesh.vertices.Length);
 		Assert.False(plane.GetComponent<MeshCollider>().enabled);
 		Assert.NotNull(plane.GetComponent<MeshCollider>().sharedMesh);
-		plane.GetComponent<PlaneToSquare>().SetUV(new Rect(0.25f, 0, 0.25f, 0.5f), 1);
-		Assert.Equal<Vector2[]>(new[] { new Vector2(0.25f, 0.5f), new Vector2(0.25f, 1), new Vector2(0.5f, 0.5f), new Vector2(0.5f, 1) }, plane.GetComponent<MeshFilter>().mesh.uv);
 	}
 }

@@ -39,7 +39,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void ScoresAreDividedByTheMultiplierTimesTheDiceAndDoubleRateCappedAndEndAtZero()
+	public void ScoresAreDividedByTheMultiplierTimesTheDiceAndDoubleRateWithABonusOverItsSquareCappedAndEndingAtZero()
 	{
 		Game.Start();
 		Game.Play("wait 3\nclick 364 14\nclick 364 14\naxis Vertical 1\nwait 1\naxis Vertical 0\nwait 0.2");
@@ -56,25 +56,21 @@ public class RuleTests
 		score.SetDoubleScore();
 		score.IncreaseScore(8);
 		Assert.Equal(before + 6, score.RefScore());
-		score.IncreaseScore(10000000);
-		Assert.Equal(999999, score.RefScore());
-		score.DecreaseScore(10000000);
-		Assert.Equal(0, score.RefScore());
-		Assert.False(score.RefGameBusy());
-		Assert.Equal(7, PlayerPrefs.GetInt("LastGameIndex"));
-	}
-
-	[Fact]
-	public void TheTimeBonusIsDividedByTheSquaredMultiplier()
-	{
-		Game.Start();
-		Game.Play("wait 3\nclick 364 14\nclick 364 14\naxis Vertical 1\nwait 1\naxis Vertical 0\nwait 10");
-		int score = Game.score.RefScore();
-		Game.score.GameEnd();
+		Game.Play("wait 10");
+		before = score.RefScore();
+		score.GameEnd();
 		Game.Play("wait 0.02");
-		float left = float.Parse(GUI.records[GUI.records.Count - 3].text, System.Globalization.CultureInfo.InvariantCulture);
-		int bonus = PlayerPrefs.GetInt("GameRecord1") - score;
-		Assert.InRange(bonus, Mathf.FloorToInt((left - 0.05f) * 10 / 16), Mathf.FloorToInt((left + 0.05f) * 10 / 16));
+		int shown = System.Linq.Enumerable.ToList(GUI.records).FindIndex(r => r.text == "残り時間：") + 1;
+		float left = float.Parse(GUI.records[shown].text, System.Globalization.CultureInfo.InvariantCulture);
+		Assert.InRange(PlayerPrefs.GetInt("GameRecord1") - before, Mathf.FloorToInt((left - 0.05f) * 10 / 16) * 2, Mathf.FloorToInt((left + 0.05f) * 10 / 16) * 2);
+		Game.Start();
+		Game.Play(Game.Begin);
+		Game.score.IncreaseScore(10000000);
+		Assert.Equal(999999, Game.score.RefScore());
+		Game.score.DecreaseScore(10000000);
+		Assert.Equal(0, Game.score.RefScore());
+		Assert.False(Game.score.RefGameBusy());
+		Assert.Equal(7, PlayerPrefs.GetInt("LastGameIndex"));
 	}
 
 	[Fact]
