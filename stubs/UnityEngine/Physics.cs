@@ -1,8 +1,9 @@
 // Stand-in for Unity's physics, kept plain: every collider is the axis-aligned box around its shape
 // (turned and scaled by its transform). Rigidbodies fall, move, turn, are pushed out of other
-// colliders, send OnCollisionEnter for new contacts and sleep when slow, lying on the face nearest
-// to world up. CharacterController moves and is pushed out the same way. Triggers send
-// OnTriggerEnter. Raycast, OverlapSphere and SweepTest test the same boxes.
+// colliders (but not of other bodies in flight), tip towards the face nearest to world up while
+// resting, send OnCollisionEnter for new contacts and sleep when slow, lying on that face.
+// CharacterController moves and is pushed out the same way. Triggers send OnTriggerEnter.
+// Raycast, OverlapSphere and SweepTest test the same boxes.
 using System;
 using System.Collections.Generic;
 
