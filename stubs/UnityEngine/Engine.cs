@@ -143,6 +143,7 @@ namespace UnityEngine
 		static void Destroys()
 		{
 			List<KeyValuePair<Object, float>> due = theDestroys.FindAll(d => d.Value <= theTime + 1e-5);
+			if (due.Count == 0) return;
 			theDestroys.RemoveAll(d => d.Value <= theTime + 1e-5);
 			foreach (KeyValuePair<Object, float> d in due)
 			{

@@ -91,9 +91,7 @@ namespace UnityEngine
 
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
 		{
-			bool isReceived = Engine.Send(this, methodName, value);
-			foreach (Transform child in transform.theChildren.ToArray()) if (child.gameObject.BroadcastReceived(methodName, value)) isReceived = true;
-			if (!isReceived && options == SendMessageOptions.RequireReceiver)
+			if (!BroadcastReceived(methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Console.Error.WriteLine("error: BroadcastMessage " + methodName + " has no receiver on " + name);
 		}
 		bool BroadcastReceived(string methodName, object value)
