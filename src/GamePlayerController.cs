@@ -177,7 +177,7 @@ public class GamePlayerController : MonoBehaviour {
 				// 爆風吹き飛ばし時の自由操作前進値をリセット
 				itsSpeedF = 0;
 				// 爆風吹き飛ばし時の自由操作旋回値をリセット
-				itsSpeedR = UnityEngine.Random.Range(-3, 3);
+				itsSpeedR = UnityEngine.Random.Range(-3f, 3f);
 				// 爆風吹き飛ばし時の自由操作浮遊値を計算
 				float theDipDegree = Vector3.Angle(thePower, Vector3.up);
 				// 爆風が比較的横滑りで飛んだ場合の浮遊値計算

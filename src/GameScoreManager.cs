@@ -542,9 +542,9 @@ public class GameScoreManager : MonoBehaviour {
 	// 得点加算
 	public void IncreaseScore(int theScore) {
 		if(isGameBusy && theScore>0) {
-			// The division is integer division before the ceiling. For example, 7 with multiplier
-			// 4 gives 1, times (RefValue() + double rate).
-			itsScore += Mathf.CeilToInt(theScore / itsTimeMultiplier) * (itsDiceAction.RefValue() + itsDoubleScoreRate);
+			// The division rounds up. For example, 7 with multiplier 4 gives 2, times
+			// (RefValue() + double rate).
+			itsScore += Mathf.CeilToInt((float)theScore / itsTimeMultiplier) * (itsDiceAction.RefValue() + itsDoubleScoreRate);
 			// The score is capped at 999999.
 			if(itsScore>999999) itsScore = 999999;
 		}
@@ -553,7 +553,7 @@ public class GameScoreManager : MonoBehaviour {
 	// 得点減算
 	public void DecreaseScore(int theScore) {
 		if(isGameBusy && theScore>0) {
-			itsScore -= Mathf.CeilToInt(theScore / itsTimeMultiplier) * (itsDiceAction.RefValue() + itsDoubleScoreRate);
+			itsScore -= Mathf.CeilToInt((float)theScore / itsTimeMultiplier) * (itsDiceAction.RefValue() + itsDoubleScoreRate);
 			// A score that drops to zero or below ends the game as abandoned, with a recorded
 			// score of 0.
 			if(itsScore<=0) {

@@ -200,7 +200,7 @@ public class GameWorldController : MonoBehaviour {
 		
 		((GameObject)Instantiate(itsEnemies[0])).GetComponent<EnemyMotor>().Deploy(new Vector3(0, 1.2f, -78), 90, new Vector3(0, 0, -80), 2);
 		((GameObject)Instantiate(itsEnemies[0])).GetComponent<EnemyMotor>().Deploy(new Vector3(1.732f, 1.2f, -81), 210, new Vector3(0, 0, -80), 2);
-		((GameObject)Instantiate(itsEnemies[0])).GetComponent<EnemyMotor>().Deploy(new Vector3(-1.732f, 1.2f, -81), 290, new Vector3(0, 0, -80), 2);
+		((GameObject)Instantiate(itsEnemies[0])).GetComponent<EnemyMotor>().Deploy(new Vector3(-1.732f, 1.2f, -81), 330, new Vector3(0, 0, -80), 2);
 		((GameObject)Instantiate(itsEnemies[0])).GetComponent<EnemyMotor>().Deploy(new Vector3(0, 1.2f, -76.8f), 270, new Vector3(0, 0, -80), 3.2f);
 		((GameObject)Instantiate(itsEnemies[0])).GetComponent<EnemyMotor>().Deploy(new Vector3(3.2f, 1.2f, -80), 0, new Vector3(0, 0, -80), 3.2f);
 		((GameObject)Instantiate(itsEnemies[0])).GetComponent<EnemyMotor>().Deploy(new Vector3(0, 1.2f, -83.2f), 90, new Vector3(0, 0, -80), 3.2f);

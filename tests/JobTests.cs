@@ -193,7 +193,7 @@ public class JobTests
 		Assert.False(Game.Find("Fence(Clone)").rigidbody.isKinematic);
 		Game.Play("wait 0.3");
 		Assert.True(UnityEngine.Object.FindObjectsOfType(typeof(GrenadeAction)).Length > 1);
-		Game.Blast(new Vector3(0, 0.7f, -78.2f));
+		Game.Blast(new Vector3(-1.8f, 0.7f, -80));
 		Game.Play("wait 6");
 		Assert.NotNull(Game.Find("BallJump(Clone)"));
 		Game.Play("wait 2");
@@ -224,6 +224,7 @@ public class JobTests
 		Assert.True(Game.score.RefScore() < 100);
 		Assert.True(Vector3.Distance(start, zombie.transform.position) > 1);
 		Assert.InRange(new Vector2(zombie.transform.position.x, zombie.transform.position.z).magnitude, 63, 67);
+		foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy")) if (enemy != zombie) Object.Destroy(enemy);
 		int score = Game.score.RefScore();
 		Game.Blast(zombie.transform.position + new Vector3(1, -1, 0));
 		Game.Play("wait 0.5");
@@ -280,8 +281,10 @@ public class JobTests
 	public void TheGhostRisesUnderAGazeAndItsBlastDoublesScores()
 	{
 		Game.Start();
-		Game.Play("wait 2.5\naxis Horizontal 1\nwait 2\naxis Horizontal 0\nwait 4");
+		Game.Play("wait 2.5\naxis Horizontal 1\nwait 2.04\naxis Horizontal 0\nwait 2\naxis Horizontal 1\nwait 1\naxis Horizontal 0\nwait 5");
 		GameObject ghost = Game.Find("Ghost(Clone)");
+		Assert.Equal(0.4f, ghost.transform.position.y, 3);
+		Game.Play("axis Horizontal -1\nwait 1\naxis Horizontal 0\nwait 4");
 		Assert.Equal(0.4f, ghost.transform.position.y, 3);
 		Game.Play("wait 4");
 		Assert.Equal(1.4f, ghost.transform.position.y, 3);

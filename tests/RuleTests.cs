@@ -39,15 +39,17 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void ScoresAreDividedByTheMultiplierTimesTheDiceAndDoubleRateWithABonusOverItsSquareCappedAndEndingAtZero()
+	public void ScoresAreDividedRoundingUpByTheMultiplierTimesTheDiceAndDoubleRateWithABonusOverItsSquareCappedAndEndingAtZero()
 	{
 		Game.Start();
 		Game.Play("wait 3\nclick 364 14\nclick 364 14\naxis Vertical 1\nwait 1\naxis Vertical 0\nwait 0.2");
 		GameScoreManager score = Game.score;
 		score.IncreaseScore(7);
-		Assert.Equal(101, score.RefScore());
+		Assert.Equal(102, score.RefScore());
 		score.IncreaseScore(3);
-		Assert.Equal(101, score.RefScore());
+		Assert.Equal(103, score.RefScore());
+		score.DecreaseScore(1);
+		Assert.Equal(102, score.RefScore());
 		score.transform.rotation = Quaternion.Euler(0, 0, 90);
 		score.rigidbody.AddForce(Vector3.zero, ForceMode.Impulse);
 		Game.Play("wait 0.02");
