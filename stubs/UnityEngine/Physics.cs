@@ -314,8 +314,11 @@ namespace UnityEngine
 					if (normal.y > 0.5f) isResting = true;
 				}
 				// Gravity tips a body that rests on something towards its face nearest to world up.
-				Vector3 upmost = Upmost(body.transform);
-				if (isResting && !(own is SphereCollider)) body.angularVelocity += Vector3.Cross(upmost, Vector3.up).normalized * (Vector3.Angle(upmost, Vector3.up) * Mathf.Deg2Rad * 30 * dt);
+				if (isResting && !(own is SphereCollider))
+				{
+					Vector3 upmost = Upmost(body.transform);
+					body.angularVelocity += Vector3.Cross(upmost, Vector3.up).normalized * (Vector3.Angle(upmost, Vector3.up) * Mathf.Deg2Rad * 30 * dt);
+				}
 				Contacts(body, own, colliders);
 				if (body.velocity.sqrMagnitude < 0.01f && body.angularVelocity.sqrMagnitude < 0.04f) body.theSlowFrames++;
 				else body.theSlowFrames = 0;
