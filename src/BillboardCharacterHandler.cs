@@ -299,14 +299,14 @@ public class BillboardCharacterHandler : UnityEngine.MonoBehaviour
 		}
 	}
 
-	public virtual void CheckGround(float theBaseHight)
+	public virtual void CheckGround(float theBaseHeight)
 	{
 		{
 			UnityEngine.Collider[] collides = null;
 			UnityEngine.Collider collide = null;
-			float refHight = 0;
+			float refHeight = 0;
 			{
-				refHight = theBaseHight;
+				refHeight = theBaseHeight;
 				// Probes at ground level with a radius of half the billboard size. Other objects
 				// named "KnockDown" in range raise the resting height to the highest one.
 				collides = UnityEngine.Physics.OverlapSphere(new UnityEngine.Vector3(itsTransform.position.x, 0, itsTransform.position.z), 0.5f * itsBillboardSize);
@@ -322,7 +322,7 @@ public class BillboardCharacterHandler : UnityEngine.MonoBehaviour
 								collide = (UnityEngine.Collider)((current) is UnityEngine.Collider ? current : Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(UnityEngine.Collider)));
 								if (collide.gameObject != itsKnockDown && collide.gameObject.name == "KnockDown")
 								{
-									refHight = UnityEngine.Mathf.Max(refHight, collide.transform.position.y);
+									refHeight = UnityEngine.Mathf.Max(refHeight, collide.transform.position.y);
 								}
 							}
 						}
@@ -330,7 +330,7 @@ public class BillboardCharacterHandler : UnityEngine.MonoBehaviour
 				}
 				UnityEngine.Vector3 position = itsKnockDown.transform.position;
 				// Sits 0.001 above the reference so it does not overlap the surface it rests on.
-				position.y = refHight + 0.001f;
+				position.y = refHeight + 0.001f;
 				itsKnockDown.transform.position = position;
 			}
 		}

@@ -20,7 +20,7 @@ public class LauncherAction : MonoBehaviour
 	private CharacterController	itsCharacterController;
 	private bool			isMouseDown;
 	private GameObject		itsHoldGrenade;
-	private Vector3			itsHoldPisition;
+	private Vector3			itsHoldPosition;
 	private float			itsHoldTime;
 	private float			itsDisplayOffset;
 	private int				itsSleepLevel;
@@ -101,8 +101,8 @@ public class LauncherAction : MonoBehaviour
 		// where it is held.
 		if (itsCollider.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out theHitInfo, 2))
 		{
-			itsHoldPisition = itsTransform.InverseTransformPoint(theHitInfo.point) + (Vector3.up * -0.06f);
-			itsHoldGrenade = (GameObject)UnityEngine.Object.Instantiate(itsGrenade, itsTransform.TransformPoint(itsHoldPisition), itsTransform.rotation);
+			itsHoldPosition = itsTransform.InverseTransformPoint(theHitInfo.point) + (Vector3.up * -0.06f);
+			itsHoldGrenade = (GameObject)UnityEngine.Object.Instantiate(itsGrenade, itsTransform.TransformPoint(itsHoldPosition), itsTransform.rotation);
 			itsHoldGrenade.transform.parent = transform;
 			itsHoldTime = Time.time;
 		}
@@ -166,7 +166,7 @@ public class LauncherAction : MonoBehaviour
 		if (0 < theLaunchSpeed)
 		{
 			// Thrown along the direction from local (0, 7, 2.2) to the hold point.
-			theGrenadeRigidbody.AddForce((itsTransform.TransformDirection((itsHoldPisition - new Vector3(0, 7, 2.2f))).normalized * theLaunchSpeed), ForceMode.Impulse);
+			theGrenadeRigidbody.AddForce((itsTransform.TransformDirection((itsHoldPosition - new Vector3(0, 7, 2.2f))).normalized * theLaunchSpeed), ForceMode.Impulse);
 		}
 		((GrenadeAction)itsHoldGrenade.GetComponent(typeof(GrenadeAction))).StartCoroutine_Auto(((GrenadeAction)itsHoldGrenade.GetComponent(typeof(GrenadeAction))).ReleaseGrenade(itsGrenadeTime));
 		itsHoldGrenade = null;

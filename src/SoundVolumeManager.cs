@@ -13,7 +13,7 @@ public class SoundVolumeManager : MonoBehaviour
 	public GUIStyle itsHzSliderBaseStyle = null;
 	public GUIStyle itsHzSliderThumbStyle = null;
 	
-	private float itsVoluneLevel;
+	private float itsVolumeLevel;
 	private float itsToolDelay;
 	
 	private bool isToolEnable;
@@ -33,17 +33,17 @@ public class SoundVolumeManager : MonoBehaviour
 			PlayerPrefs.Save();
 		}
 		
-		itsVoluneLevel = PlayerPrefs.GetFloat("SoundVolumeLevel");
+		itsVolumeLevel = PlayerPrefs.GetFloat("SoundVolumeLevel");
 		
-		AudioListener.volume = itsVoluneLevel;
+		AudioListener.volume = itsVolumeLevel;
 		
 		itsGuiMatrix = ScreenManager.GetGuiMatrix(Vector2.zero, 1, 0);
 	}
 	
 	public virtual void OnGUI() {
-		var theVolenuLevel = 0f;
+		var theVolumeLevel = 0f;
 		
-		var theVoleneImageSelect = 0;
+		var theVolumeImageSelect = 0;
 		
 		if(isToolEnable) {
 			useGUILayout = false;
@@ -58,14 +58,14 @@ public class SoundVolumeManager : MonoBehaviour
 				} else {
 					GUI.Label(new Rect(0, 0, 100, 24), new GUIContent(string.Empty, "SoundArea"), itsBackStyle);
 					
-					theVolenuLevel = GUI.HorizontalSlider(new Rect(5, 6, 70, 12), itsVoluneLevel, 0, 1, itsHzSliderBaseStyle, itsHzSliderThumbStyle);
+					theVolumeLevel = GUI.HorizontalSlider(new Rect(5, 6, 70, 12), itsVolumeLevel, 0, 1, itsHzSliderBaseStyle, itsHzSliderThumbStyle);
 					
-					if(theVolenuLevel != itsVoluneLevel) {
-						itsVoluneLevel = theVolenuLevel;
+					if(theVolumeLevel != itsVolumeLevel) {
+						itsVolumeLevel = theVolumeLevel;
 						
-						AudioListener.volume = itsVoluneLevel;
+						AudioListener.volume = itsVolumeLevel;
 						
-						PlayerPrefs.SetFloat("SoundVolumeLevel", itsVoluneLevel);
+						PlayerPrefs.SetFloat("SoundVolumeLevel", itsVolumeLevel);
 						
 						PlayerPrefs.Save();
 					}
@@ -77,9 +77,9 @@ public class SoundVolumeManager : MonoBehaviour
 				
 				// Icon index by level: above 0.7 gives 3, above 0.4 gives 2, above 0.1 gives 1,
 				// otherwise 0. For example, 0.5 picks 2.
-				theVoleneImageSelect = (0.4f < itsVoluneLevel ? (0.7f < itsVoluneLevel ? 3 : 2) : (0.1f < itsVoluneLevel ? 1 : 0));
+				theVolumeImageSelect = (0.4f < itsVolumeLevel ? (0.7f < itsVolumeLevel ? 3 : 2) : (0.1f < itsVolumeLevel ? 1 : 0));
 				
-				GUI.DrawTexture(new Rect(80, 4, 16, 16), itsSoundVolumePicture[theVoleneImageSelect]);
+				GUI.DrawTexture(new Rect(80, 4, 16, 16), itsSoundVolumePicture[theVolumeImageSelect]);
 				
 				GUI.EndGroup();
 			}

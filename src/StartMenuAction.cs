@@ -21,15 +21,15 @@ public class StartMenuAction : MonoBehaviour
 	private Matrix4x4 itsGuiMatrix;
 	
 	public virtual IEnumerator Start() {
-		var itsGoalPointerInstance = default(GameObject);
+		var theGoalPointerInstance = default(GameObject);
 		
-		var itsHelpCameraInstance = default(GameObject);
+		var theHelpCameraInstance = default(GameObject);
 		
 		if(!itsGamePlayer) {
 			itsGamePlayer = GameObject.FindWithTag("Player");
 		}
 		
-		itsGoalPointerInstance = (GameObject)Instantiate(itsGoalPointer);
+		theGoalPointerInstance = (GameObject)Instantiate(itsGoalPointer);
 		
 		itsGuiMatrix = ScreenManager.GetGuiMatrix(Vector2.zero, 1, 0);
 		
@@ -51,19 +51,19 @@ public class StartMenuAction : MonoBehaviour
 			yield return new WaitForSeconds(0.1f);
 			
 			if(2 == itsMode) {
-				itsHelpCameraInstance = (GameObject)Instantiate(itsHelpCamera);
+				theHelpCameraInstance = (GameObject)Instantiate(itsHelpCamera);
 				
 				// Waits for the help camera to fall below -0.29, rise back above -0.28, and then
 				// be destroyed.
-				while(-0.29f < itsHelpCameraInstance.transform.position.y) {
+				while(-0.29f < theHelpCameraInstance.transform.position.y) {
 					yield return new WaitForSeconds(0.1f);
 				}
 				
-				while(-0.28f > itsHelpCameraInstance.transform.position.y) {
+				while(-0.28f > theHelpCameraInstance.transform.position.y) {
 					yield return new WaitForSeconds(0.1f);
 				}
 				
-				while(itsHelpCameraInstance) {
+				while(theHelpCameraInstance) {
 					yield return new WaitForSeconds(0.1f);
 				}
 			}
@@ -72,10 +72,10 @@ public class StartMenuAction : MonoBehaviour
 		// A sensor hit sends the goal pointer away and removes the menu; quitting drops the
 		// pointer and spawns the quit screen.
 		if(9 > itsMode) {
-			((GoalPointerAction)itsGoalPointerInstance.GetComponent(typeof(GoalPointerAction))).GoAway();
+			((GoalPointerAction)theGoalPointerInstance.GetComponent(typeof(GoalPointerAction))).GoAway();
 			Destroy(gameObject);
 		} else {
-			Destroy(itsGoalPointerInstance);
+			Destroy(theGoalPointerInstance);
 			Instantiate(itsQuitScreen);
 		}
 	}
