@@ -187,14 +187,14 @@ public class BillboardCharacterHandler : UnityEngine.MonoBehaviour
 				itsCameraTransform = itsCamera.transform;
 				// Converts the vertical field of view into the horizontal half-angle. For example,
 				// 60° at aspect 16/9 gives atan(0.577 * 1.778) ≈ 45.7°.
-				halfAngle = UnityEngine.Mathf.Atan((UnityEngine.Mathf.Tan(((itsCamera.fieldOfView * 0.017453292f) / 2)) * itsCamera.aspect));
+				halfAngle = UnityEngine.Mathf.Atan((UnityEngine.Mathf.Tan(((itsCamera.fieldOfView * UnityEngine.Mathf.Deg2Rad) / 2)) * itsCamera.aspect));
 				// A negative offset scaled by 1/sin(half-angle). It lets a billboard count as
 				// visible while its half-width still pokes inside the frustum edge.
 				itsViewTestAs = (-0.5f / UnityEngine.Mathf.Sin(halfAngle));
 				itsViewTestBs = UnityEngine.Mathf.Tan((1.5707964f - halfAngle));
 				// This is the distance at which a size-1 object spans about one pixel. With a 1080
 				// screen height and a 60° FOV, it is 540 / 0.577 ≈ 935.
-				itsViewTestCs = ((UnityEngine.Screen.height / 2) / UnityEngine.Mathf.Tan((itsCamera.fieldOfView * 0.017453292f) / 2));
+				itsViewTestCs = ((UnityEngine.Screen.height / 2) / UnityEngine.Mathf.Tan((itsCamera.fieldOfView * UnityEngine.Mathf.Deg2Rad) / 2));
 			}
 			itsViewTestA = (itsViewTestAs * itsBillboardSize);
 			itsViewTestB = itsViewTestBs;

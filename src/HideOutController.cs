@@ -35,7 +35,7 @@ public class HideOutController : MonoBehaviour
 		theBillboard = (BillboardCharacterHandler)GetComponent(typeof(BillboardCharacterHandler));
 		theCameraTransform = itsCamera.transform;
 		theHideFlag = false;
-		theRad2Deg = 57.29578f;
+		theRad2Deg = Mathf.Rad2Deg;
 		// Random start delay spreads the checks of many figures across frames.
 		yield return new WaitForSeconds(Random.Range(0.5f, 1f));
 		while (true)

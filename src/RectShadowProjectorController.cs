@@ -58,7 +58,7 @@ public class RectShadowProjectorController : MonoBehaviour {
 				// The projector is active if the angle is inside a fixed 37.589 degree half-view
 				// plus the angle the shadow's half-width subtends at this distance, converted to
 				// degrees.
-				if (37.589f + Mathf.Atan(itsProjectorSize / theLength) * 57.29578f > theTheta) {
+				if (37.589f + Mathf.Atan(itsProjectorSize / theLength) * Mathf.Rad2Deg > theTheta) {
 					theFlag = true;
 					
 					// The shadow is aimed straight down, with its yaw matched to the parent's

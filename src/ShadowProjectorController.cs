@@ -73,7 +73,7 @@ public class ShadowProjectorController : MonoBehaviour
 				
 				// The allowed angle widens as the object comes closer. With size 2 at range 10,
 				// atan(0.2) is about 11.3 degrees, so the limit is about 48.9.
-				if(37.589f + Mathf.Atan(itsProjectorSize / theCameraRange) * 57.295780f > theCameraAngle) {
+				if(37.589f + Mathf.Atan(itsProjectorSize / theCameraRange) * Mathf.Rad2Deg > theCameraAngle) {
 					theNewActiveFlag = true;
 					
 					// Restores the world rotation recorded in Awake, so the projector keeps its

@@ -217,7 +217,7 @@ namespace UnityEngine
 	{
 		internal const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180;
-		public const float Rad2Deg = 180 / PI;
+		public const float Rad2Deg = 1 / Deg2Rad;
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Tan(float f) { return (float)Math.Tan(f); }
