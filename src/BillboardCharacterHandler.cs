@@ -177,7 +177,6 @@ public class BillboardCharacterHandler : UnityEngine.MonoBehaviour
 	public virtual void Start()
 	{
 		{
-			var self = this;
 			float halfAngle = 0;
 			// These values are static, so only the first instance computes them, from Camera.main.
 			// Every later instance shares that camera and its screen setup.
@@ -201,7 +200,7 @@ public class BillboardCharacterHandler : UnityEngine.MonoBehaviour
 			// Capped at the far clip plane, so billboards beyond the far plane count as not
 			// visible.
 			itsViewTestC = UnityEngine.Mathf.Min((itsViewTestCs * itsBillboardSize), itsCamera.farClipPlane);
-			StartCoroutine_Auto(self.StepSequence());
+			StartCoroutine_Auto(StepSequence());
 		}
 	}
 
@@ -303,7 +302,6 @@ public class BillboardCharacterHandler : UnityEngine.MonoBehaviour
 	{
 		{
 			UnityEngine.Collider[] collides = null;
-			UnityEngine.Collider collide = null;
 			float refHeight = 0;
 			{
 				refHeight = theBaseHeight;
@@ -312,19 +310,11 @@ public class BillboardCharacterHandler : UnityEngine.MonoBehaviour
 				collides = UnityEngine.Physics.OverlapSphere(new UnityEngine.Vector3(itsTransform.position.x, 0, itsTransform.position.z), 0.5f * itsBillboardSize);
 				if (collides != null)
 				{
+					foreach (UnityEngine.Collider collide in collides)
 					{
-						var enumerator = collides.GetEnumerator();
-						while (enumerator.MoveNext())
+						if (collide.gameObject != itsKnockDown && collide.gameObject.name == "KnockDown")
 						{
-							{
-								object current;
-								current = enumerator.Current;
-								collide = (UnityEngine.Collider)((current) is UnityEngine.Collider ? current : Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(UnityEngine.Collider)));
-								if (collide.gameObject != itsKnockDown && collide.gameObject.name == "KnockDown")
-								{
-									refHeight = UnityEngine.Mathf.Max(refHeight, collide.transform.position.y);
-								}
-							}
+							refHeight = UnityEngine.Mathf.Max(refHeight, collide.transform.position.y);
 						}
 					}
 				}
@@ -358,14 +348,13 @@ public class BillboardCharacterHandler : UnityEngine.MonoBehaviour
 	public virtual void StandUp()
 	{
 		{
-			var self = this;
 			if (itsKnockDown != null)
 			{
 				UnityEngine.Object.Destroy(itsKnockDown);
 			}
 			isKnockDown = false;
 			// The step loop exits once knocked down, so standing up must start it again.
-			StartCoroutine_Auto(self.StepSequence());
+			StartCoroutine_Auto(StepSequence());
 		}
 	}
 

@@ -17,8 +17,6 @@ public class ExplosionAction : MonoBehaviour {
 		Vector3 theCurrentPosition = new Vector3();
 		// 爆風の影響を受ける対象
 		Collider[] theColliders = null;
-		// 爆風の影響を受ける対象
-		Collider theCollider = null;
 		// 影響を受ける対象
 		ExplosionAffecter theAffecter = null;
 		// 爆発の影響を受ける方向
@@ -37,10 +35,9 @@ public class ExplosionAction : MonoBehaviour {
 		theColliders = Physics.OverlapSphere(theCurrentPosition, itsRange);
 		if(theColliders != null){
 			// 爆風の影響を受けるオブジェクトを検出した場合
-			foreach(Collider i in theColliders){
+			foreach(Collider theCollider in theColliders){
 				// Blast strength grows with (range - distance)^1.25 * 0.8. For example, range 10
 				// and distance 2 give 8^1.25 * 0.8, about 10.8.
-				theCollider = i as Collider;
 				theAffecter = theCollider.GetComponent(typeof(ExplosionAffecter))as ExplosionAffecter;
 				// スクリプトExplosionAffecterが設定されていたらメッセージの送信先になる
 				if(theAffecter){

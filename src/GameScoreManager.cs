@@ -106,41 +106,32 @@ public class GameScoreManager : MonoBehaviour {
 		isGuiFadeout = true;
 		itsGuiAlpha = 0;
 			Color color;
-			float alpha;
-			alpha = itsGuiAlpha;
 			color = itsTitleStyle.normal.textColor;
-			color.a = alpha;
+			color.a = itsGuiAlpha;
 			itsTitleStyle.normal.textColor = color;
-			alpha = itsGuiAlpha;
 			color = itsDataStyle.normal.textColor;
-			color.a = alpha;
+			color.a = itsGuiAlpha;
 			itsDataStyle.normal.textColor = color;
-			alpha = itsGuiAlpha;
 			color = itsTitle2Style.normal.textColor;
-			color.a = alpha;
+			color.a = itsGuiAlpha;
 			itsTitle2Style.normal.textColor = color;
-			alpha = itsGuiAlpha;
 			color = itsData2Style.normal.textColor;
-			color.a = alpha;
+			color.a = itsGuiAlpha;
 			itsData2Style.normal.textColor = color;
 
 		isRecordFadeout = true;
 		itsRecordAlpha = 0;
-			alpha = itsRecordAlpha;
 			color = itsRankStyle.normal.textColor;
-			color.a = alpha;
+			color.a = itsRecordAlpha;
 			itsRankStyle.normal.textColor = color;
-			alpha = itsRecordAlpha;
 			color = itsRecordStyle.normal.textColor;
-			color.a = alpha;
+			color.a = itsRecordAlpha;
 			itsRecordStyle.normal.textColor = color;
-			alpha = itsRecordAlpha;
 			color = itsRank2Style.normal.textColor;
-			color.a = alpha;
+			color.a = itsRecordAlpha;
 			itsRank2Style.normal.textColor = color;
-			alpha = itsRecordAlpha;
 			color = itsRecord2Style.normal.textColor;
-			color.a = alpha;
+			color.a = itsRecordAlpha;
 			itsRecord2Style.normal.textColor = color;
 
 		// ヒントいろいろ
@@ -203,22 +194,17 @@ public class GameScoreManager : MonoBehaviour {
 				// Fading in takes 0.2 s at 5 per second. Fading out takes 0.5 s at 2 per second.
 				itsGuiAlpha = Mathf.Min(itsGuiAlpha+5*Time.deltaTime, 1.0f);
 					Color color;
-					float alpha;
-					alpha = itsGuiAlpha;
 					color = itsTitleStyle.normal.textColor;
-					color.a = alpha;
+					color.a = itsGuiAlpha;
 					itsTitleStyle.normal.textColor = color;
-					alpha = itsGuiAlpha;
 					color = itsDataStyle.normal.textColor;
-					color.a = alpha;
+					color.a = itsGuiAlpha;
 					itsDataStyle.normal.textColor = color;
-					alpha = itsGuiAlpha;
 					color = itsTitle2Style.normal.textColor;
-					color.a = alpha;
+					color.a = itsGuiAlpha;
 					itsTitle2Style.normal.textColor = color;
-					alpha = itsGuiAlpha;
 					color = itsData2Style.normal.textColor;
-					color.a = alpha;
+					color.a = itsGuiAlpha;
 					itsData2Style.normal.textColor = color;
 			}
 		} else {
@@ -226,22 +212,17 @@ public class GameScoreManager : MonoBehaviour {
 			if(0 < itsGuiAlpha) {
 				itsGuiAlpha = Mathf.Max(itsGuiAlpha-2*Time.deltaTime, 0.0f);
 					Color color;
-					float alpha;
-					alpha = itsGuiAlpha;
 					color = itsTitleStyle.normal.textColor;
-					color.a = alpha;
+					color.a = itsGuiAlpha;
 					itsTitleStyle.normal.textColor = color;
-					alpha = itsGuiAlpha;
 					color = itsDataStyle.normal.textColor;
-					color.a = alpha;
+					color.a = itsGuiAlpha;
 					itsDataStyle.normal.textColor = color;
-					alpha = itsGuiAlpha;
 					color = itsTitle2Style.normal.textColor;
-					color.a = alpha;
+					color.a = itsGuiAlpha;
 					itsTitle2Style.normal.textColor = color;
-					alpha = itsGuiAlpha;
 					color = itsData2Style.normal.textColor;
-					color.a = alpha;
+					color.a = itsGuiAlpha;
 					itsData2Style.normal.textColor = color;
 			}
 		}
@@ -253,22 +234,17 @@ public class GameScoreManager : MonoBehaviour {
 				// The record fades both ways at 2 per second, so each fade takes 0.5 s.
 				itsRecordAlpha = Mathf.Min(itsRecordAlpha+2*Time.deltaTime, 1.0f);
 					Color color;
-					float alpha;
-					alpha = itsRecordAlpha;
 					color = itsRankStyle.normal.textColor;
-					color.a = alpha;
+					color.a = itsRecordAlpha;
 					itsRankStyle.normal.textColor = color;
-					alpha = itsRecordAlpha;
 					color = itsRecordStyle.normal.textColor;
-					color.a = alpha;
+					color.a = itsRecordAlpha;
 					itsRecordStyle.normal.textColor = color;
-					alpha = itsRecordAlpha;
 					color = itsRank2Style.normal.textColor;
-					color.a = alpha;
+					color.a = itsRecordAlpha;
 					itsRank2Style.normal.textColor = color;
-					alpha = itsRecordAlpha;
 					color = itsRecord2Style.normal.textColor;
-					color.a = alpha;
+					color.a = itsRecordAlpha;
 					itsRecord2Style.normal.textColor = color;
 			}
 		} else {
@@ -276,22 +252,17 @@ public class GameScoreManager : MonoBehaviour {
 			if(0 < itsRecordAlpha) {
 				itsRecordAlpha = Mathf.Max(itsRecordAlpha-2*Time.deltaTime, 0.0f);
 					Color color;
-					float alpha;
-					alpha = itsRecordAlpha;
 					color = itsRankStyle.normal.textColor;
-					color.a = alpha;
+					color.a = itsRecordAlpha;
 					itsRankStyle.normal.textColor = color;
-					alpha = itsRecordAlpha;
 					color = itsRecordStyle.normal.textColor;
-					color.a = alpha;
+					color.a = itsRecordAlpha;
 					itsRecordStyle.normal.textColor = color;
-					alpha = itsRecordAlpha;
 					color = itsRank2Style.normal.textColor;
-					color.a = alpha;
+					color.a = itsRecordAlpha;
 					itsRank2Style.normal.textColor = color;
-					alpha = itsRecordAlpha;
 					color = itsRecord2Style.normal.textColor;
-					color.a = alpha;
+					color.a = itsRecordAlpha;
 					itsRecord2Style.normal.textColor = color;
 			}
 		}

@@ -140,7 +140,6 @@ public class HelpAction : MonoBehaviour
 	
 	public virtual void OnGUI()
 	{
-		HelpAction self_ = this;
 		// Phase 4 is the interactive page; 3, 5 and 6 draw the same layout inside a group offset
 		// by itsHelpPosY, with every button shown disabled.
 		switch (itsPhase)
@@ -151,10 +150,10 @@ public class HelpAction : MonoBehaviour
 			// it to the screen.
 			GUI.matrix = itsGuiMatrix;
 			GUI.Label(new Rect(10, 10, 780, 540), itsHelpString, itsHelpStyle);
-			GUI.Label(new Rect((float)(860 - 750), 550, 86, 32), "page:", itsPageLtStyle);
-			GUI.Label(new Rect((float)(860 - 750), 550, 86, 32), itsPageString, itsPageRtStyle);
+			GUI.Label(new Rect(110, 550, 86, 32), "page:", itsPageLtStyle);
+			GUI.Label(new Rect(110, 550, 86, 32), itsPageString, itsPageRtStyle);
 			// Closing only moves to phase 5; no page change happens here.
-			if (GUI.Button(new Rect((float)(820 - 436), 550, 32, 32), string.Empty, itsNavButtonStyle[2]))
+			if (GUI.Button(new Rect(384, 550, 32, 32), string.Empty, itsNavButtonStyle[2]))
 			{
 				itsPhase = 5;
 			}
@@ -162,44 +161,44 @@ public class HelpAction : MonoBehaviour
 			// 0.
 			if (0 < itsHelpPage)
 			{
-				if (GUI.Button(new Rect((float)(820 - 476), 550, 32, 32), string.Empty, itsNavButtonStyle[1]))
+				if (GUI.Button(new Rect(344, 550, 32, 32), string.Empty, itsNavButtonStyle[1]))
 				{
 					itsAudio.PlayOneShot(itsClickSoundClip, itsClickSoundVolume);
 					itsHelpPage--;
-					self_.SetHelpString();
+					SetHelpString();
 				}
-				if (GUI.Button(new Rect((float)(820 - 516), 550, 32, 32), string.Empty, itsNavButtonStyle[0]))
+				if (GUI.Button(new Rect(304, 550, 32, 32), string.Empty, itsNavButtonStyle[0]))
 				{
 					itsAudio.PlayOneShot(itsClickSoundClip, itsClickSoundVolume);
 					itsHelpPage = 0;
-					self_.SetHelpString();
+					SetHelpString();
 				}
 			}
 			else
 			{
-				GUI.DrawTexture(new Rect((float)(820 - 476), 550, 32, 32), itsDisableButtonPicture[1]);
-				GUI.DrawTexture(new Rect((float)(820 - 516), 550, 32, 32), itsDisableButtonPicture[0]);
+				GUI.DrawTexture(new Rect(344, 550, 32, 32), itsDisableButtonPicture[1]);
+				GUI.DrawTexture(new Rect(304, 550, 32, 32), itsDisableButtonPicture[0]);
 			}
 			// Forward buttons stop at the last page, keeping the index inside itsHelpText.
 			if (itsHelpPage < (itsHelpText.Length - 1))
 			{
-				if (GUI.Button(new Rect((float)(820 - 396), 550, 32, 32), string.Empty, itsNavButtonStyle[3]))
+				if (GUI.Button(new Rect(424, 550, 32, 32), string.Empty, itsNavButtonStyle[3]))
 				{
 					itsAudio.PlayOneShot(itsClickSoundClip, itsClickSoundVolume);
 					itsHelpPage++;
-					self_.SetHelpString();
+					SetHelpString();
 				}
-				if (GUI.Button(new Rect((float)(820 - 356), 550, 32, 32), string.Empty, itsNavButtonStyle[4]))
+				if (GUI.Button(new Rect(464, 550, 32, 32), string.Empty, itsNavButtonStyle[4]))
 				{
 					itsAudio.PlayOneShot(itsClickSoundClip, itsClickSoundVolume);
 					itsHelpPage = itsHelpText.Length - 1;
-					self_.SetHelpString();
+					SetHelpString();
 				}
 			}
 			else
 			{
-				GUI.DrawTexture(new Rect((float)(820 - 396), 550, 32, 32), itsDisableButtonPicture[3]);
-				GUI.DrawTexture(new Rect((float)(820 - 356), 550, 32, 32), itsDisableButtonPicture[4]);
+				GUI.DrawTexture(new Rect(424, 550, 32, 32), itsDisableButtonPicture[3]);
+				GUI.DrawTexture(new Rect(464, 550, 32, 32), itsDisableButtonPicture[4]);
 			}
 			break;
 			case 3:
@@ -209,13 +208,13 @@ public class HelpAction : MonoBehaviour
 			GUI.matrix = itsGuiMatrix;
 			GUI.BeginGroup(new Rect(0, itsHelpPosY, 800, 600), string.Empty);
 			GUI.Label(new Rect(10, 10, 780, 540), itsHelpString, itsHelpStyle);
-			GUI.Label(new Rect((float)(860 - 750), 550, 86, 32), "page:", itsPageLtStyle);
-			GUI.Label(new Rect((float)(860 - 750), 550, 86, 32), itsPageString, itsPageRtStyle);
-			GUI.DrawTexture(new Rect((float)(820 - 436), 550, 32, 32), itsDisableButtonPicture[2]);
-			GUI.DrawTexture(new Rect((float)(820 - 476), 550, 32, 32), itsDisableButtonPicture[1]);
-			GUI.DrawTexture(new Rect((float)(820 - 516), 550, 32, 32), itsDisableButtonPicture[0]);
-			GUI.DrawTexture(new Rect((float)(820 - 396), 550, 32, 32), itsDisableButtonPicture[3]);
-			GUI.DrawTexture(new Rect((float)(820 - 356), 550, 32, 32), itsDisableButtonPicture[4]);
+			GUI.Label(new Rect(110, 550, 86, 32), "page:", itsPageLtStyle);
+			GUI.Label(new Rect(110, 550, 86, 32), itsPageString, itsPageRtStyle);
+			GUI.DrawTexture(new Rect(384, 550, 32, 32), itsDisableButtonPicture[2]);
+			GUI.DrawTexture(new Rect(344, 550, 32, 32), itsDisableButtonPicture[1]);
+			GUI.DrawTexture(new Rect(304, 550, 32, 32), itsDisableButtonPicture[0]);
+			GUI.DrawTexture(new Rect(424, 550, 32, 32), itsDisableButtonPicture[3]);
+			GUI.DrawTexture(new Rect(464, 550, 32, 32), itsDisableButtonPicture[4]);
 			GUI.EndGroup();
 			break;
 		}

@@ -49,9 +49,7 @@ public class LauncherAction : MonoBehaviour
 	public virtual void Update()
 	{
 		Collider[] theColliders = null;
-		Collider theCollider = null;
 		bool theSleepFlag = default(bool);
-		float theXLocalPositionValue = default(float);
 		// A positive sleep level hides the launcher regardless of overlaps.
 		theSleepFlag = 0 < itsSleepLevel;
 		// Any solid collider within 0.25 that is not part of the player also hides it, so it never
@@ -59,10 +57,8 @@ public class LauncherAction : MonoBehaviour
 		theColliders = Physics.OverlapSphere(itsTransform.position, 0.25f);
 		if (theColliders != null)
 		{
-			IEnumerator enumerator = theColliders.GetEnumerator();
-			while (enumerator.MoveNext())
+			foreach (Collider theCollider in theColliders)
 			{
-				theCollider = (System.Object)enumerator.Current as Collider;
 				if ((!theCollider.isTrigger && (theCollider.transform.root.tag != "Player")))
 				{
 					theSleepFlag = true;
@@ -90,7 +86,7 @@ public class LauncherAction : MonoBehaviour
 		// Mirrors the launcher to the other hand; blocked while charging.
 		if ((isEnable && (!isMouseDown && (Input.GetButtonDown("SwitchHand") && !Input.GetButtonDown("Void")))))
 		{
-			itsTransform.localPosition = new Vector3(((theXLocalPositionValue = itsTransform.localPosition.x) * -1), itsTransform.localPosition.y, itsTransform.localPosition.z);
+			itsTransform.localPosition = new Vector3((itsTransform.localPosition.x * -1), itsTransform.localPosition.y, itsTransform.localPosition.z);
 		}
 	}
 	
@@ -111,8 +107,7 @@ public class LauncherAction : MonoBehaviour
 	
 	public virtual void OnMouseDrag()
 	{
-		LauncherAction self_ = this;
-		if (((bool)itsHoldGrenade))
+		if (itsHoldGrenade)
 		{
 			if (isEnable)
 			{
@@ -127,29 +122,27 @@ public class LauncherAction : MonoBehaviour
 			{
 				// If the launcher gets hidden while charging, the grenade is dropped with no
 				// launch force.
-				self_.ReleaseGrenade(0);
+				ReleaseGrenade(0);
 			}
 		}
 	}
 	
 	public virtual void OnMouseUp()
 	{
-		LauncherAction self_ = this;
-		if (((bool)itsHoldGrenade))
+		if (itsHoldGrenade)
 		{
 			// Speed scales with hold time and is capped; holding half of itsHoldLimit gives half
 			// of itsMaxSpeed.
-			self_.ReleaseGrenade((itsMaxSpeed * Mathf.Min(((Time.time - itsHoldTime) / itsHoldLimit), 1)));
+			ReleaseGrenade((itsMaxSpeed * Mathf.Min(((Time.time - itsHoldTime) / itsHoldLimit), 1)));
 		}
 		isMouseDown = false;
 	}
 	
 	public virtual void OnDamage(float theDamage)
 	{
-		LauncherAction self_ = this;
-		if (((bool)itsHoldGrenade))
+		if (itsHoldGrenade)
 		{
-			self_.ReleaseGrenade(0);
+			ReleaseGrenade(0);
 		}
 	}
 	

@@ -36,10 +36,10 @@ public class LoadRateDisplay : MonoBehaviour
 		{
 			useGUILayout = false;
 			// The 102-pixel bar is centred horizontally, 10 pixels above the bottom edge.
-			theXPosition = checked((int)Mathf.RoundToInt(Screen.width / 2f) - 51);
+			theXPosition = Mathf.RoundToInt(Screen.width / 2f) - 51;
 			theYPosition = Screen.height - 10;
 			// 1200 pixels per second of frame time plus 1; at 60 fps about 21 pixels.
-			theBarValue = checked((int)Mathf.FloorToInt(Time.deltaTime * 1200) + 1);
+			theBarValue = Mathf.FloorToInt(Time.deltaTime * 1200) + 1;
 			// At 102 or more (frame time of about 0.084 s) the overload picture replaces the bar.
 			if ((theBarValue < 102))
 			{

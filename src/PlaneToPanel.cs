@@ -18,7 +18,6 @@ public class PlaneToPanel : UnityEngine.MonoBehaviour
 	public virtual void Awake()
 	{
 		{
-			var self = this;
 			UnityEngine.Vector3[] vertices = null;
 			int[] polygons = null;
 			UnityEngine.Vector4[] tangents = null;
@@ -91,7 +90,7 @@ public class PlaneToPanel : UnityEngine.MonoBehaviour
 			itsMesh.RecalculateNormals();
 			// Tangents are set after RecalculateNormals. Every vertex uses the same -X tangent.
 			itsMesh.tangents = tangents;
-			self.SetupUV();
+			SetupUV();
 			itsCollider = (UnityEngine.MeshCollider)GetComponent(typeof(UnityEngine.MeshCollider));
 			if (itsCollider != null)
 			{
@@ -114,10 +113,9 @@ public class PlaneToPanel : UnityEngine.MonoBehaviour
 	public virtual void SetUV(UnityEngine.Rect theRect, int theDirection)
 	{
 		{
-			var self = this;
 			itsUvRect = theRect;
 			itsUvDirection = theDirection;
-			self.SetupUV();
+			SetupUV();
 		}
 	}
 

@@ -15,7 +15,6 @@ public class PlaneToSquare : UnityEngine.MonoBehaviour
 	public virtual void Awake()
 	{
 		{
-			var self = this;
 			UnityEngine.Vector3[] vertices = null;
 			int[] polygons = null;
 			UnityEngine.Vector4[] tangents = null;
@@ -48,7 +47,7 @@ public class PlaneToSquare : UnityEngine.MonoBehaviour
 			itsMesh.RecalculateBounds();
 			itsMesh.RecalculateNormals();
 			itsMesh.tangents = tangents;
-			self.SetupUV();
+			SetupUV();
 			itsCollider = (UnityEngine.MeshCollider)GetComponent(typeof(UnityEngine.MeshCollider));
 			if (itsCollider != null)
 			{
@@ -71,10 +70,9 @@ public class PlaneToSquare : UnityEngine.MonoBehaviour
 	public virtual void SetUV(UnityEngine.Rect theRect, int theDirection)
 	{
 		{
-			var self = this;
 			itsUvRect = theRect;
 			itsUvDirection = theDirection;
-			self.SetupUV();
+			SetupUV();
 		}
 	}
 

@@ -40,25 +40,21 @@ public class TransitionAction : MonoBehaviour
 		
 		itsGoalAlpha = 0;
 		
-		var theAlpha = itsGoalAlpha;
-		
 		// Color is a struct, so it is copied, changed, and written back to set alpha 0. Both
 		// styles must be assigned before Awake runs.
 		var theTextColor = itsGoalStyle.normal.textColor;
 		
-		theTextColor.a = theAlpha;
+		theTextColor.a = itsGoalAlpha;
 		
-		var theTextColor2 = itsGoalStyle.normal.textColor = theTextColor;
+		itsGoalStyle.normal.textColor = theTextColor;
 		
 		itsRestartAlpha = 0;
 		
-		var theAlpha2 = itsRestartAlpha;
+		theTextColor = itsRestartStyle.normal.textColor;
 		
-		var theTextColor3 = itsRestartStyle.normal.textColor;
+		theTextColor.a = itsRestartAlpha;
 		
-		theTextColor3.a = theAlpha2;
-		
-		var theTextColor4 = itsRestartStyle.normal.textColor = theTextColor3;
+		itsRestartStyle.normal.textColor = theTextColor;
 		
 		itsRestartFlag = false;
 	}
