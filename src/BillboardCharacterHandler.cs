@@ -113,10 +113,6 @@ public class BillboardCharacterHandler : UnityEngine.MonoBehaviour
 		};
 	}
 
-	static BillboardCharacterHandler()
-	{
-	}
-
 	public virtual void Awake()
 	{
 		{
@@ -366,9 +362,5 @@ public class BillboardCharacterHandler : UnityEngine.MonoBehaviour
 	public virtual void SetAudioMute(bool theValue)
 	{
 		isAudioMute = theValue;
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -569,7 +569,4 @@ public class GameScoreManager : MonoBehaviour {
 	public void ChangeGuiMatrix(Matrix4x4 theGuiMatrix) {
 		itsGuiMatrix = theGuiMatrix;
 	}
-
-	// プログラムの宣言
-	public void Main() {}
 }

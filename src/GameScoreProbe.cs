@@ -41,7 +41,4 @@ public class GameScoreProbe : MonoBehaviour {
 			if(theGameObject) itsHost = (GameScoreManager)theGameObject.GetComponent(typeof(GameScoreManager));
 		}
 	}
-
-	// プログラムの宣言
-	public void Main() {}
 }

@@ -139,5 +139,4 @@ public class GhostAction : MonoBehaviour {
 			}
 		}
 	}
-	public void Main() {}
 }

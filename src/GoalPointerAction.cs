@@ -82,6 +82,4 @@ public class GoalPointerAction : MonoBehaviour {
 	public void GoAway() {
 		itsPhase = 2;
 	}
-	
-	public void Main() {}
 }

@@ -15,10 +15,6 @@ public class GrenadeAction : MonoBehaviour
 	private Vector3		itsLastVelocity;
 	private bool		isTimerActive;
 	
-	public GrenadeAction()
-	{
-	}
-	
 	public virtual void Awake()
 	{
 		itsRigidbody = base.rigidbody;

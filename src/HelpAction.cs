@@ -45,10 +45,6 @@ public class HelpAction : MonoBehaviour
 	private string			itsPageLengthString;
 	private Matrix4x4		itsGuiMatrix;
 
-	public HelpAction()
-	{
-	}
-	
 	public virtual void Awake()
 	{
 		itsTransform = transform;

@@ -6,10 +6,6 @@ public class HideOutController : MonoBehaviour
 {
 	private static Camera	itsCamera;
 	
-	public HideOutController()
-	{
-	}
-	
 	/// <summary>
 	/// Hides this figure while the central obstacle blocks it from the camera, checked on the
 	/// ground plane only.

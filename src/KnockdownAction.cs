@@ -3,10 +3,6 @@ using UnityEngine;
 [System.Serializable]
 public class KnockdownAction : MonoBehaviour
 {
-	public KnockdownAction()
-	{
-	}
-	
 	/// <summary>
 	/// Only a resting object is launched upward, spun and scored, so one already moving earns no
 	/// second point.

@@ -26,10 +26,6 @@ public class LauncherAction : MonoBehaviour
 	private int				itsSleepLevel;
 	private bool			isEnable;
 	
-	public LauncherAction()
-	{
-	}
-	
 	public virtual void Awake()
 	{
 		itsTransform = transform;

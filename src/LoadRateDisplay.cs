@@ -10,10 +10,6 @@ public class LoadRateDisplay : MonoBehaviour
 	
 	private bool		isEnable;
 	
-	public LoadRateDisplay()
-	{
-	}
-	
 	public virtual void Awake()
 	{
 		isEnable = false;

@@ -5,8 +5,4 @@ public class MeshCracker : UnityEngine.MonoBehaviour
 	/// Slab thickness, defaulting to 0.1.
 	/// </summary>
 	public float itsThickness = 0.1f;
-
-	public virtual void Main()
-	{
-	}
 }

@@ -14,5 +14,4 @@ public class MonumentAction : MonoBehaviour {
 			if (!itsMessageInstance) itsMessageInstance =  (GameObject)Instantiate(itsMessage, transform.position, Camera.main.transform.rotation);
 		}
 	}
-	public void Main() {}
 }

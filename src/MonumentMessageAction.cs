@@ -56,6 +56,4 @@ public class MonumentMessageAction : MonoBehaviour {
 		
 		GUI.Label(new Rect(-250, -150, 500, 300), itsVersionString, itsTextStyle);
 	}
-	
-	public void Main() {}
 }

@@ -172,8 +172,4 @@ public class PlaneToPanel : UnityEngine.MonoBehaviour
 			itsMesh.uv = uvs;
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -123,8 +123,4 @@ public class PlaneToSquare : UnityEngine.MonoBehaviour
 			itsMesh.uv = uvs;
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

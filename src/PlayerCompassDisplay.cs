@@ -26,5 +26,4 @@ public class PlayerCompassDisplay : MonoBehaviour {
 	}
 	
 	public void ChangeSleepLevel(int theLevel) { itsSleepLevel = theLevel; }
-	public void Main() {}
 }

@@ -9,5 +9,4 @@ public class PlayerLightController : MonoBehaviour {
 		// The light stays on at sleep levels 0 and 1 and goes off from 2 upward.
 		light.enabled = itsSleepLevel < 2;
 	}
-	public void Main() {}
 }

@@ -77,5 +77,4 @@ public class QuitScreenAction : MonoBehaviour {
 	/// Lets the owner replace the GUI matrix, for example after a screen resize.
 	/// </summary>
 	public void ChangeGuiMatrix(Matrix4x4 theGuiMatrix) { itsGuiMatrix = theGuiMatrix; }
-	public void Main() {}
 }

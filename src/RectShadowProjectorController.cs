@@ -79,5 +79,4 @@ public class RectShadowProjectorController : MonoBehaviour {
 	}
 	
 	public static void SetShadowEnable(bool theValue) { isShadowEnable = theValue; }
-	public void Main() {}
 }

@@ -123,5 +123,4 @@ public class RetryAction : MonoBehaviour {
 		GUI.Label(new Rect(0, 150, 800, 100), "最初に戻ります", itsRestartStyle);
 	}
 	public void ChangeGuiMatrix(Matrix4x4 theGuiMatrix) { itsGuiMatrix = theGuiMatrix; }
-	public void Main() {}
 }

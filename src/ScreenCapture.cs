@@ -8,10 +8,6 @@ public class ScreenCapture : UnityEngine.MonoBehaviour
 
 	private static string itsCapturePath = string.Empty;
 
-	public ScreenCapture()
-	{
-	}
-
 	public virtual void Awake()
 	{
 		if (itsCapturePath == string.Empty)
@@ -48,9 +44,5 @@ public class ScreenCapture : UnityEngine.MonoBehaviour
 		// Keeps the larger pending count rather than adding. Capture(3) followed by Capture(2)
 		// leaves 3.
 		itsCaptureCount = UnityEngine.Mathf.Max(theFrames, itsCaptureCount);
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -100,6 +100,4 @@ public class ShadowEnableManager : MonoBehaviour
 	public virtual void ChangeGuiMatrix(Matrix4x4 theGuiMatrix) {
 		itsGuiMatrix = theGuiMatrix;
 	}
-	
-	public virtual void Main() {}
 }

@@ -94,6 +94,4 @@ public class ShadowProjectorController : MonoBehaviour
 	public static void SetShadowEnable(bool theValue) {
 		isShadowEnable = theValue;
 	}
-	
-	public virtual void Main() {}
 }

@@ -67,5 +67,4 @@ public class ShieldAction : MonoBehaviour {
 		
 		Destroy(gameObject);
 	}
-	public void Main() {}
 }

@@ -49,5 +49,4 @@ public class ShieldSealAction : MonoBehaviour {
 			}
 		}
 	}
-	public void Main() {}
 }

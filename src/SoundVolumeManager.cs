@@ -95,6 +95,4 @@ public class SoundVolumeManager : MonoBehaviour
 	public virtual void ChangeGuiMatrix(Matrix4x4 theGuiMatrix) {
 		itsGuiMatrix = theGuiMatrix;
 	}
-	
-	public virtual void Main() {}
 }

@@ -110,6 +110,4 @@ public class StartMenuAction : MonoBehaviour
 	public virtual void ChangeGuiMatrix(Matrix4x4 theGuiMatrix) {
 		itsGuiMatrix = theGuiMatrix;
 	}
-	
-	public virtual void Main() {}
 }

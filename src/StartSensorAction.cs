@@ -5,5 +5,4 @@ public class StartSensorAction : MonoBehaviour {
 	public void OnTriggerEnter() {
 		((StartMenuAction)transform.root.GetComponent(typeof(StartMenuAction))).SensorHit();
 	}
-	public void Main() {}
 }

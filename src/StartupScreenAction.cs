@@ -82,6 +82,4 @@ public class StartupScreenAction : MonoBehaviour
 			itsTransform.Translate(itsSpeed * Time.deltaTime);
 		}
 	}
-	
-	public virtual void Main() {}
 }

@@ -177,6 +177,4 @@ public class TransitionAction : MonoBehaviour
 	public virtual void ChangeGuiMatrix(Matrix4x4 theGuiMatrix) {
 		itsGuiMatrix = theGuiMatrix;
 	}
-	
-	public virtual void Main() {}
 }
