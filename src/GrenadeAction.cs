@@ -17,8 +17,8 @@ public class GrenadeAction : MonoBehaviour
 	
 	public virtual void Awake()
 	{
-		itsRigidbody = base.rigidbody;
-		itsFireStatus = default(int);
+		itsRigidbody = rigidbody;
+		itsFireStatus = 0;
 		itsLastVelocity = Vector3.zero;
 		isTimerActive = false;
 	}
