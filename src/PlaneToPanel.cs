@@ -21,7 +21,7 @@ public class PlaneToPanel : UnityEngine.MonoBehaviour
 			UnityEngine.Vector3[] vertices = null;
 			int[] polygons = null;
 			UnityEngine.Vector4[] tangents = null;
-			UnityEngine.MeshCollider itsCollider = null;
+			UnityEngine.MeshCollider theCollider = null;
 			vertices = new UnityEngine.Vector3[8];
 			// Builds a 10 × 10 slab centred on the origin. Vertices 0–3 form the top at +t/2, and
 			// 4–7 repeat the same x/z layout at -t/2.
@@ -91,20 +91,20 @@ public class PlaneToPanel : UnityEngine.MonoBehaviour
 			// Tangents are set after RecalculateNormals. Every vertex uses the same -X tangent.
 			itsMesh.tangents = tangents;
 			SetupUV();
-			itsCollider = (UnityEngine.MeshCollider)GetComponent(typeof(UnityEngine.MeshCollider));
-			if (itsCollider != null)
+			theCollider = (UnityEngine.MeshCollider)GetComponent(typeof(UnityEngine.MeshCollider));
+			if (theCollider != null)
 			{
-				if (itsCollider.enabled)
+				if (theCollider.enabled)
 				{
-					itsCollider.sharedMesh = itsMesh;
+					theCollider.sharedMesh = itsMesh;
 				}
 				else
 				{
 					// Enables the collider briefly so it takes the new mesh, then leaves it
 					// disabled as it was.
-					itsCollider.enabled = true;
-					itsCollider.sharedMesh = itsMesh;
-					itsCollider.enabled = false;
+					theCollider.enabled = true;
+					theCollider.sharedMesh = itsMesh;
+					theCollider.enabled = false;
 				}
 			}
 		}

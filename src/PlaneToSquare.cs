@@ -18,7 +18,7 @@ public class PlaneToSquare : UnityEngine.MonoBehaviour
 			UnityEngine.Vector3[] vertices = null;
 			int[] polygons = null;
 			UnityEngine.Vector4[] tangents = null;
-			UnityEngine.MeshCollider itsCollider = null;
+			UnityEngine.MeshCollider theCollider = null;
 			vertices = new UnityEngine.Vector3[4];
 			// Builds a single 10 × 10 quad in the XZ plane at y = 0, facing up through its
 			// winding.
@@ -48,20 +48,20 @@ public class PlaneToSquare : UnityEngine.MonoBehaviour
 			itsMesh.RecalculateNormals();
 			itsMesh.tangents = tangents;
 			SetupUV();
-			itsCollider = (UnityEngine.MeshCollider)GetComponent(typeof(UnityEngine.MeshCollider));
-			if (itsCollider != null)
+			theCollider = (UnityEngine.MeshCollider)GetComponent(typeof(UnityEngine.MeshCollider));
+			if (theCollider != null)
 			{
-				if (itsCollider.enabled)
+				if (theCollider.enabled)
 				{
-					itsCollider.sharedMesh = itsMesh;
+					theCollider.sharedMesh = itsMesh;
 				}
 				else
 				{
 					// Enables the collider briefly so it takes the new mesh, then leaves it
 					// disabled as it was.
-					itsCollider.enabled = true;
-					itsCollider.sharedMesh = itsMesh;
-					itsCollider.enabled = false;
+					theCollider.enabled = true;
+					theCollider.sharedMesh = itsMesh;
+					theCollider.enabled = false;
 				}
 			}
 		}
