@@ -44,9 +44,10 @@ public static class Program
 				foreach (GUI.Record r in GUI.records) if (r.isVisible) Console.WriteLine(r);
 				break;
 			case "find/2":
+				GameObject found = c[1].StartsWith("/") ? GameObject.Find(c[1]) : null;
 				foreach (GameObject o in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
 				{
-					if (c[1].StartsWith("/") ? o != GameObject.Find(c[1]) : o.name != c[1]) continue;
+					if (c[1].StartsWith("/") ? o != found : o.name != c[1]) continue;
 					Renderer r = o.renderer;
 					Console.WriteLine(o.name + " " + o.transform.position + " heading " + o.transform.eulerAngles.y.ToString("F1", CultureInfo.InvariantCulture) + " " + (r == null ? "no renderer" : r.enabled ? "shown" : "hidden"));
 				}
